@@ -10,7 +10,6 @@ using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry; 
 using Rhino.Input.Custom;
-using PIDLicense;
 #endregion
 
 namespace ObvaDex
