@@ -480,7 +480,9 @@ namespace ObvaDex
                 Properties.Settings.Default.createBOMVerticalUnitLength,
                 Properties.Settings.Default.createBOMHorizontalUnitLength,
                 Properties.Settings.Default.createBOMHeaderTextHeight,
-                Properties.Settings.Default.createBOMRowTextHeight, 0, 0);
+                Properties.Settings.Default.createBOMHeaderTextScale,
+                Properties.Settings.Default.createBOMRowTextHeight,
+                Properties.Settings.Default.createBOMRowTextScale);
 
             doc.Views.Redraw();
         }
