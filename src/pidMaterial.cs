@@ -1,0 +1,12 @@
+namespace ObvaDex
+{
+    using System;
+    using System.Collections.Generic;
+    
+    public partial class pidMaterial
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Code { get; set; }
+    }
+}
