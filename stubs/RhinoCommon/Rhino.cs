@@ -126,7 +126,7 @@ namespace Rhino
 
     /// <summary>
     /// The typed-line queue behind every prompt. While it is empty and input has not ended, the
-    /// reader keeps Windows Forms messages flowing, so open forms stay usable (and a form's button
+    /// reader keeps form messages flowing, so open forms stay usable (and a form's button
     /// may itself start a prompt, which then reads the next lines).
     /// </summary>
     internal static class CommandLine
