@@ -24,6 +24,7 @@ namespace ObvaDex.Tests
         static readonly string folder = Path.GetDirectoryName(typeof(Harness).Assembly.Location);
         internal static int VersionNotices;
         internal static string DontShowVersionAfterLoad;
+        internal static bool PanelShownAfterLoad;
         static bool loaded;
 
         static Harness()
@@ -52,8 +53,12 @@ namespace ObvaDex.Tests
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
+        static readonly System.Collections.Generic.List<System.Windows.Forms.Timer> timers = new System.Collections.Generic.List<System.Windows.Forms.Timer>();
+
         void Start()
         {
+            foreach (var timer in timers) timer.Dispose();
+            timers.Clear();
             foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f.Controls.Count > 0 && f.Controls[0] is ucBlockInfo)).ToList())
                 form.Close();
             foreach (var name in new[] { "pnid", "general" }) Sqlite(name);
@@ -77,6 +82,9 @@ namespace ObvaDex.Tests
                 WhenShown(f => f.Text.Contains("9.0.0"), f => { VersionNotices++; Click(f, "Yes"); });
                 ObvaDexHost.Host.Load(folder);
                 DontShowVersionAfterLoad = Properties.Settings.Default.dontShowVersion;
+                Rhino.UI.Panels.OpenPanel(ucBlockInfo.PanelId, true);
+                PanelShownAfterLoad = Rhino.UI.Panels.IsPanelVisible(ucBlockInfo.PanelId);
+                Rhino.UI.Panels.ClosePanel(ucBlockInfo.PanelId);
                 Sqlite("general");
                 Properties.Settings.Default.Reset();
             }
@@ -106,6 +114,7 @@ namespace ObvaDex.Tests
         protected static void WhenShown(Func<Form, bool> match, Action<Form> answer)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timers.Add(timer);
             timer.Tick += (s, e) =>
             {
                 var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
@@ -121,11 +130,13 @@ namespace ObvaDex.Tests
             WhenShown(f => f is T, f => answer((T)f));
         }
 
-        /// <summary>Answers the next message box with the given button and returns nothing.</summary>
-        protected static void AnswerMessageBox(string button = "OK")
+        /// <summary>Answers the next message box with the given button; Answered counts them.</summary>
+        protected void AnswerMessageBox(string button = "OK")
         {
-            WhenShown(f => f.GetType().Name.Contains("MessageBox"), f => Click(f, button));
+            WhenShown(f => f.GetType().Name.Contains("MessageBox"), f => { Answered++; Click(f, button); });
         }
+
+        protected int Answered;
 
         protected static T Find<T>(Control parent, string name) where T : Control
         {
@@ -134,7 +145,7 @@ namespace ObvaDex.Tests
 
         protected static void Click(Control parent, string buttonText)
         {
-            parent.Controls.Find("", true).Concat(All(parent)).OfType<Button>().First(b => b.Text == buttonText).PerformClick();
+            All(parent).OfType<Button>().First(b => b.Text == buttonText).PerformClick();
         }
 
         static System.Collections.Generic.IEnumerable<Control> All(Control parent)
@@ -154,6 +165,67 @@ namespace ObvaDex.Tests
         protected RhinoObject[] WithString(string key)
         {
             return Doc.Objects.Where(o => o.Attributes.GetUserString(key) != null).ToArray();
+        }
+
+        protected InstanceObject[] Blocks(string name)
+        {
+            return Doc.Objects.OfType<InstanceObject>().Where(o => o.InstanceDefinition.Name == name).ToArray();
+        }
+
+        /// <summary>Width and height of the object's bounding box.</summary>
+        protected static (double, double) Size(RhinoObject obj)
+        {
+            var box = obj.Geometry.GetBoundingBox(true);
+            var far = 1e7;
+            return (box.ClosestPoint(new Rhino.Geometry.Point3d(far, 0, 0)).X - box.ClosestPoint(new Rhino.Geometry.Point3d(-far, 0, 0)).X,
+                box.ClosestPoint(new Rhino.Geometry.Point3d(0, far, 0)).Y - box.ClosestPoint(new Rhino.Geometry.Point3d(0, -far, 0)).Y);
+        }
+
+        protected string[] Texts()
+        {
+            return Doc.Objects.OfType<TextObject>().Select(t => t.TextGeometry.Text).ToArray();
+        }
+
+        protected string LayerOf(RhinoObject obj)
+        {
+            return Doc.Layers[obj.Attributes.LayerIndex].FullPath;
+        }
+
+        protected static void Pick(ComboBox box, string text)
+        {
+            box.SelectedIndex = Enumerable.Range(0, box.Items.Count).First(i => box.GetItemText(box.Items[i]) == text);
+        }
+
+        /// <summary>Answers FormSelSystem, then runs the pipe command with the typed lines.</summary>
+        protected void WithSystem(string command, string system, string dimension, string material, params string[] typed)
+        {
+            WhenShown<FormSelSystem>(f =>
+            {
+                Pick(Find<ComboBox>(f, "cbSystem"), system);
+                Pick(Find<ComboBox>(f, "cbDimension"), dimension);
+                Pick(Find<ComboBox>(f, "cbMaterial"), material);
+                Click(f, "Add");
+            });
+            Run(command, typed);
+        }
+
+        /// <summary>Draws a pipe through the points with npidDrawPipe.</summary>
+        protected RhinoObject DrawPipe(string system, string dimension, string material, params string[] points)
+        {
+            WithSystem("npidDrawPipe", system, dimension, material, points.Concat(new[] { "" }).ToArray());
+            return Doc.Objects.Last(o => o.Attributes.GetUserString("isNPIDPipe") != null);
+        }
+
+        /// <summary>Places a library component at each point with npidAddComponent.</summary>
+        protected void Place(string type, string name, params string[] points)
+        {
+            Run("npidAddComponent");
+            var form = Open<FormAddComponent>();
+            Pick(Find<ComboBox>(form, "cbType"), type);
+            Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
+            foreach (var point in points) RhinoApp.TypeLine(point);
+            RhinoApp.TypeLine("");
+            Click(form, "Add");
         }
     }
 }

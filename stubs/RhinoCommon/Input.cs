@@ -356,6 +356,8 @@ namespace Rhino.Input.Custom
                 RhinoApp.WriteLine("No object to pick");
                 return null;
             }
+            // As in Rhino, a picked object is selected.
+            RhinoDoc.ActiveDoc.Objects.Select(obj.Id, true, true);
             return new ObjRef(obj, pt);
         }
     }

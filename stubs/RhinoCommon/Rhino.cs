@@ -18,6 +18,7 @@ namespace Rhino
         {
             Objects = new ObjectTable(this);
             Layers = new LayerTable();
+            Layers.Add("Default", System.Drawing.Color.Black);
             InstanceDefinitions = new InstanceDefinitionTable(this);
             Groups = new GroupTable(this);
             HatchPatterns = new HatchPatternTable();
@@ -27,7 +28,7 @@ namespace Rhino
         public static RhinoDoc ActiveDoc { get; private set; }
 
         /// <summary>
-        /// A new empty document (no layers, no objects; the "Solid" hatch pattern), which becomes
+        /// A new empty document (the layer "Default", no objects; the "Solid" hatch pattern), which becomes
         /// the active one. There are no template files here, so the name is not used.
         /// </summary>
         public static RhinoDoc Create(string modelTemplateFileName)

@@ -1,0 +1,467 @@
+// One test per job of ../shared/JOBS.md, each run from its start as the example host runs it.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ObvaDex.Forms;
+using ObvaDex.View.Forms;
+using Rhino;
+using Rhino.Commands;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Rhino.UI;
+using Xunit;
+
+namespace ObvaDex.Tests
+{
+    public class JobTests : Harness
+    {
+        static readonly string[] OnPipe = { "0,0", "100,0" };
+
+        [Fact]
+        public void Job01_LoadingThePlugInWiresItUp() => Job(() =>
+        {
+            foreach (var type in typeof(ObvaDexPlugIn).Assembly.GetTypes().Where(t => typeof(Command).IsAssignableFrom(t)))
+                Assert.NotNull(type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static).GetValue(null));
+            Assert.True(PanelShownAfterLoad);
+            Assert.Equal(1, VersionNotices);
+            Assert.Equal("9.0.0", DontShowVersionAfterLoad);
+
+            // Add-object and command events reach csEventHandler.
+            var table = new ObjectAttributes();
+            table.SetUserString("isNPIDTablePart", "true");
+            table.SetUserString("NPIDTableCol1", "true");
+            var id = Doc.Objects.AddLine(new Line(Point3d.Origin, new Point3d(10, 0, 0)), table);
+            Assert.Null(Doc.Objects.FindId(id).Attributes.GetUserString("NPIDTableCol1"));
+            Run("SelNone");
+            Assert.Equal("SelNone", csEventHandler.cmdName);
+        });
+
+        [Fact]
+        public void Job02_PanelShowsHidesAndToggles() => Job(() =>
+        {
+            var id = ucBlockInfo.PanelId;
+            Run("ObvaDexCommand", "Hide");
+            Assert.False(Panels.IsPanelVisible(id));
+            Run("ObvaDexCommand", "Show");
+            Assert.True(Panels.IsPanelVisible(id));
+            Run("ObvaDexCommand", "Toggle");
+            Assert.False(Panels.IsPanelVisible(id));
+            Run("ObvaDexCommand", "Toggle");
+            Assert.True(Panels.IsPanelVisible(id));
+        });
+
+        [Fact]
+        public void Job03_PanelEditsTheSelectedComponents() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "30,0", "60,0");
+            var valves = Blocks("Gate Valve");
+            valves[1].Attributes.SetUserString("NPIDBrand", "Alfa");
+            valves[1].CommitChanges();
+
+            Run("SelAll");
+            var panel = (ucBlockInfo)Panels.GetPanel(ucBlockInfo.PanelId);
+            Assert.Equal("Bilge", Find<ComboBox>(panel, "cbSystem").Text);
+            Assert.Equal("DN50", Find<ComboBox>(panel, "cbDimension").Text);
+            Assert.Equal("varies", Find<ComboBox>(panel, "cbBrand").Text);
+
+            Find<ComboBox>(panel, "cbNotes").Text = "spare";
+            Assert.All(valves, v => Assert.Equal("spare", v.Attributes.GetUserString("NPIDNote")));
+            Assert.Null(valves[0].Attributes.GetUserString("NPIDBrand"));
+
+            Run("SelNone");
+            Assert.Equal("", Find<ComboBox>(panel, "cbSystem").Text);
+        });
+
+        [Fact]
+        public void Job04_ComponentsArePlacedAndTakeThePipe() => Job(() =>
+        {
+            var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,0", "0,100");
+            Place("VALVE", "Gate Valve", "0,40", "50,50");
+
+            var valves = Blocks("Gate Valve");
+            Assert.Equal(2, valves.Length);
+            var onPipe = valves[0];
+            Assert.Equal(new Point3d(0, 40, 0), onPipe.InsertionPoint);
+            var (width, height) = Size(onPipe);
+            Assert.True(height > width, "turned to the vertical pipe");
+            Assert.Equal("Bilge", onPipe.Attributes.GetUserString("NPIDSystem"));
+            Assert.Equal("DN50", onPipe.Attributes.GetUserString("NPIDDimension"));
+            Assert.Equal("B", onPipe.Attributes.GetUserString("NPIDSysCode"));
+            Assert.Equal(pipe.Id.ToString(), onPipe.Attributes.GetUserString("NPIDOnPipeGuid"));
+            Assert.Equal("NPID::Bilge::VALVE::Gate Valve", LayerOf(onPipe));
+            Assert.Equal("1", onPipe.Attributes.GetUserString("NPIDComponentID"));
+            Assert.Equal(new Point3d(50, 50, 0), valves[1].InsertionPoint);
+            Assert.Equal("-", valves[1].Attributes.GetUserString("NPIDSystem"));
+        });
+
+        [Fact]
+        public void Job05_ChangingTheTypeKeepsTheData() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "40,0");
+
+            Run("npidChangeBlockType", "40,0", "");
+            var form = Open<FormAddComponent>();
+            Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == "Ball Valve").Selected = true;
+            Click(form, "Change");
+
+            Assert.Empty(Blocks("Gate Valve"));
+            var ball = Blocks("Ball Valve").Single();
+            Assert.Equal(new Point3d(40, 0, 0), ball.InsertionPoint);
+            Assert.Equal("DN50", ball.Attributes.GetUserString("NPIDDimension"));
+            Assert.Equal("NPID::Bilge::VALVE::Ball Valve", LayerOf(ball));
+            Assert.Equal("2", ball.Attributes.GetUserString("NPIDComponentID"));
+        });
+
+        [Fact]
+        public void Job06_SystemsAreAddedOnceToTheLibrary() => Job(() =>
+        {
+            Run("npidAddSystemToLibrary");
+            var form = Open<FormAddSystemToLibrary>();
+            Find<TextBox>(form, "tbName").Text = "Hydraulic";
+            Find<TextBox>(form, "tbCode").Text = "H";
+            AnswerMessageBox();
+            Click(form, "Add");
+            Find<TextBox>(form, "tbName").Text = "Bilge";
+            AnswerMessageBox();
+            Click(form, "Add");
+
+            using (var db = new pnidEntities())
+            {
+                Assert.Equal(0, db.pidSystem.Single(r => r.Name == "Hydraulic").CompanyID);
+                Assert.Equal(1, db.pidSystem.Count(r => r.Name == "Bilge"));
+            }
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void Job07_ProjectsAreCreated() => Job(() =>
+        {
+            Run("npidCreateProject");
+            var form = Open<FormCreateProject>();
+            Find<TextBox>(form, "tbName").Text = "Sea Breeze";
+            AnswerMessageBox();
+            Click(form, "Create");
+
+            using (var db = new pnidEntities())
+                Assert.Equal(0, db.pidProject.Single(r => r.Name == "Sea Breeze").CompanyID);
+        });
+
+        [Fact]
+        public void Job08_TheSelectedProjectIsSaved() => Job(() =>
+        {
+            Run("npidSelectProject");
+            var form = Open<FormSelectProject>();
+            Pick(Find<ComboBox>(form, "cbProject"), "Demo Yacht");
+            Click(form, "Select");
+
+            Properties.Settings.Default.Reload();
+            Assert.Equal(1, Properties.Settings.Default.projectId);
+            Assert.Equal("Demo Yacht", Properties.Settings.Default.projectName);
+            Run("npidAddComponent");
+            Assert.Equal("Demo Yacht", Find<Label>(Open<FormAddComponent>(), "lblProjectName").Text);
+        });
+
+        [Fact]
+        public void Job09_BrandsAreListedAddedAndDeleted() => Job(() =>
+        {
+            Run("npidSettings");
+            var form = Open<FormSettings>();
+            var list = Find<ListBox>(form, "lbBrands");
+            Func<string[]> names = () => list.Items.Cast<object>().Select(list.GetItemText).ToArray();
+            Assert.Equal(new[] { "Alfa", "Bravo", "Charlie" }, names());
+
+            Find<TextBox>(form, "tbBrand").Text = "Delta";
+            Click(form, "Add");
+            Find<TextBox>(form, "tbBrand").Text = "Alfa";
+            AnswerMessageBox();
+            Click(form, "Add");
+            Assert.Equal(new[] { "Alfa", "Bravo", "Charlie", "Delta" }, names());
+            Assert.Equal(1, Answered);
+
+            list.SelectedIndex = 3;
+            Click(form, "Delete");
+            Assert.Equal(new[] { "Alfa", "Bravo", "Charlie" }, names());
+            using (var db = new pnidEntities())
+                Assert.False(db.pidBrand.Any(r => r.Name == "Delta"));
+        });
+
+        [Fact]
+        public void Job10_PipesAreDrawnAndRecorded() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,0", "50,0", "50,50");
+
+            Assert.Equal(new Point3d(50, 50, 0), ((Curve)pipe.Geometry).PointAtEnd);
+            Assert.Equal("NPID::Bilge::PIPE::DN50-SS", LayerOf(pipe));
+            Assert.Equal("DN50", pipe.Attributes.GetUserString("NPIDDimension"));
+            Assert.Equal("4", pipe.Attributes.GetUserString("NPIDDimID"));
+            Assert.Equal("1", pipe.Attributes.GetUserString("NPIDSystemID"));
+            Assert.Equal("SS", pipe.Attributes.GetUserString("NPIDMaterialCode"));
+            Assert.Equal("B", pipe.Attributes.GetUserString("NPIDSysCode"));
+            using (var db = new pnidEntities())
+                Assert.Equal("1-DN50", db.pipeLine.Single(r => r.ProjectID == 1).Label);
+
+            Run("List");
+            Assert.Contains("layer=NPID::Bilge::PIPE::DN50-SS", Output.ToString());
+        });
+
+        [Fact]
+        public void Job11_ExistingCurvesBecomePipes() => Job(() =>
+        {
+            var a = Doc.Objects.AddLine(new Line(new Point3d(0, 0, 0), new Point3d(100, 0, 0)));
+            var b = Doc.Objects.AddLine(new Line(new Point3d(0, 50, 0), new Point3d(100, 50, 0)));
+            WithSystem("npidDefineLine", "Fuel", "DN25", "PVC", "50,0", "");
+            WithSystem("npidEditLine", "Fresh Water", "DN40", "Copper Nickel", "50,50", "");
+
+            var defined = Doc.Objects.FindId(a);
+            Assert.Equal("NPID::Fuel::PIPE::DN25-PVC", LayerOf(defined));
+            Assert.Equal("true", defined.Attributes.GetUserString("isNPIDPipe"));
+            Assert.Equal("Fuel", defined.Attributes.GetUserString("NPIDSystem"));
+            var edited = Doc.Objects.FindId(b);
+            Assert.Equal("NPID::Fresh Water::PIPE::DN40-CuNi", LayerOf(edited));
+            Assert.Equal("DN40", edited.Attributes.GetUserString("NPIDDimension"));
+        });
+
+        [Fact]
+        public void Job12_PipesAreLabelled() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,0", "100,0", "100,100");
+            Run("npidLabelPipes", "Scale=x10", "");
+
+            Assert.Equal("2-DN50-SS", pipe.Attributes.GetUserString("NPIDLabel"));
+            using (var db = new pnidEntities())
+                Assert.Equal(pipe.Attributes.GetUserString("NPIDPipeID"), db.pipeLine.Single(r => r.Label == "2-DN50-SS").ID.ToString());
+            var arrow = Blocks("FLOW").Single().Geometry.GetBoundingBox(true).Center;
+            Assert.True(arrow.DistanceTo(new Point3d(100, 50, 0)) < 0.01);
+            Assert.Contains("2-DN50-SS", Texts());
+        });
+
+        [Fact]
+        public void Job13_FlowArrowsCarryTheirText() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Run("npidAddArrow", "50,0", "80,0");
+
+            var arrow = Blocks("FLOW").Single();
+            Assert.Equal("NPID::Bilge::SYMBOLS::FLOW", LayerOf(arrow));
+            var text = Doc.Objects.OfType<TextObject>().Single();
+            Assert.Equal("DN50-SS", text.TextGeometry.Text);
+            Assert.Equal("NPID::Bilge::SYMBOLS::TEXT", LayerOf(text));
+        });
+
+        [Fact]
+        public void Job14_CrossingsJumpAndTeesJoin() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            DrawPipe("Fuel", "DN25", "PVC", "50,-50", "50,50");
+            DrawPipe("Bilge", "DN50", "Stainless Steel", "20,0", "20,50");
+            Run("npidAddIntersectionBlocks", "");
+
+            Assert.Equal(new Point3d(50, 0, 0), Blocks("JUMP").Single().InsertionPoint);
+            Assert.Equal(new Point3d(20, 0, 0), Blocks("JOIN").Single().InsertionPoint);
+        });
+
+        [Fact]
+        public void Job15_PipeLegendListsEverySystem() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            DrawPipe("Fuel", "DN25", "PVC", "0,50", "100,50");
+            var before = Doc.Objects.Count();
+            Run("npidAddPipeLegend");
+
+            var table = Doc.Objects.Skip(before).ToArray();
+            Assert.Equal(new[] { "LINE", "NAME", "Bilge", "Fuel" }, Texts());
+            Assert.Single(table.Where(o => LayerOf(o) == "NPID::Bilge"));
+            Assert.Single(table.Where(o => LayerOf(o) == "NPID::Fuel"));
+            Assert.Single(table.Select(o => o.Attributes.GetGroupList().Single()).Distinct());
+        });
+
+        [Fact]
+        public void Job16_SymbolListShowsEachKindOnce() => Job(() =>
+        {
+            Place("VALVE", "Gate Valve", "0,0", "20,0");
+            Place("EQUIPMENT", "Bilge Pump", "40,0");
+            var before = Doc.Objects.Count();
+            Run("npidAddSymbolList", "");
+
+            var table = Doc.Objects.Skip(before).ToArray();
+            Assert.Equal(new[] { "SYMBOL", "NAME", "Gate Valve", "Bilge Pump" }, Texts());
+            Assert.Equal(new[] { "Gate Valve", "Bilge Pump" }, table.OfType<InstanceObject>().Select(i => i.InstanceDefinition.Name));
+            Assert.Single(table.Select(o => o.Attributes.GetGroupList().Single()).Distinct());
+        });
+
+        [Fact]
+        public void Job17_PropertyDotsShowAndGo() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "30,0");
+            Run("npidPropertyDots", "Property=Dimension", "");
+            Assert.Equal("DN50", Doc.Objects.Select(o => o.Geometry).OfType<TextDot>().Single().Text);
+
+            Run("npidPropertyDots", "Esc");
+            Assert.Empty(Doc.Objects.Select(o => o.Geometry).OfType<TextDot>());
+        });
+
+        [Fact]
+        public void Job18_ComponentSizesAreChecked() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "30,0", "60,0");
+            Run("npidControlCompDims");
+            Assert.Contains("All component dimensions are valid!", Output.ToString());
+
+            var wrong = Blocks("Gate Valve")[1];
+            wrong.Attributes.SetUserString("NPIDDimension", "DN25");
+            AnswerMessageBox();
+            Run("npidControlCompDims");
+            Assert.Equal(new[] { wrong.Id }, Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
+            Assert.Equal(1, Answered);
+        });
+
+        [Fact]
+        public void Job19_ComponentsAreCountedAndLabelled() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0", "40,0");
+            Place("VALVE", "Ball Valve", "60,0");
+            Run("npidCountLabel", "");
+
+            Assert.Equal(new[] { "VB12-1", "VB12-2" }, Blocks("Gate Valve").Select(b => b.Attributes.GetUserString("NPIDlabel")));
+            Assert.Equal("VB11-1", Blocks("Ball Valve")[0].Attributes.GetUserString("NPIDlabel"));
+            Assert.Equal(new[] { "VB11-1", "VB12-1", "VB12-2" }, Texts().OrderBy(t => t));
+            using (var db = new pnidEntities())
+                Assert.Equal(3, db.projectComponent.Count(r => r.ProjectID == 1));
+
+            // An existing BOM table is rebuilt with the new count.
+            Run("npidCreateBOM");
+            foreach (var line in new[] { "", "0,-100" }) RhinoApp.TypeLine(line);
+            AnswerMessageBox();
+            Click(Open<FormCreateBOM>(), "Add to Doc");
+            Place("VALVE", "Gate Valve", "80,0");
+            Run("npidCountLabel", "");
+
+            Assert.Equal("VB12-3", Blocks("Gate Valve")[2].Attributes.GetUserString("NPIDlabel"));
+            var qty = Doc.Objects.OfType<TextObject>().Where(t => t.Attributes.GetUserString("isNPIDTablePart") != null)
+                .Single(t => t.TextGeometry.Text == "3");
+            Assert.Equal(Properties.Settings.Default.createBOMRowTextHeight, qty.TextGeometry.TextHeight);
+        });
+
+        [Fact]
+        public void Job20_BillOfMaterialsIsShownCopiedAndDrawn() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0", "40,0");
+            Run("npidCountLabel", "");
+
+            Run("npidCreateBOM");
+            var form = Open<FormCreateBOM>();
+            var row = Find<DataGridView>(form, "dgv").Rows[1];
+            Assert.Equal(new object[] { "VB11", "Gate Valve", 2, "DN50" }, row.Cells.Cast<DataGridViewCell>().Take(4).Select(c => c.Value));
+            AnswerMessageBox();
+            Click(form, "Copy");
+            Assert.Contains("VB11", Clipboard.GetText());
+
+            foreach (var line in new[] { "", "0,-100" }) RhinoApp.TypeLine(line);
+            AnswerMessageBox();
+            Click(form, "Add to Doc");
+            var texts = Doc.Objects.OfType<TextObject>().Where(t => t.Attributes.GetUserString("isNPIDTablePart") != null).Select(t => t.TextGeometry.Text).ToArray();
+            Assert.Equal(new[] { "ID", "DESCRIPTION", "QTY", "DIMENSION", "CONNECTION", "MATERIAL", "BRAND", "MODEL", "NOTES", "VB11", "Gate Valve", "2", "DN50" }, texts.Take(13));
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void Job21_PropertiesAreMatched() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            DrawPipe("Fuel", "DN50", "PVC", "0,50", "100,50");
+            Place("VALVE", "Gate Valve", "30,0", "30,50");
+            var source = Blocks("Gate Valve")[0];
+            var target = Blocks("Gate Valve")[1];
+            source.Attributes.SetUserString("NPIDBrand", "Alfa");
+            source.Attributes.SetUserString("NPIDModel", "X1");
+
+            Run("npidMatchProperties", "30,0", "System", "30,50", "");
+
+            Assert.Equal("Alfa", target.Attributes.GetUserString("NPIDBrand"));
+            Assert.Equal("X1", target.Attributes.GetUserString("NPIDModel"));
+            Assert.Equal("Fuel", target.Attributes.GetUserString("NPIDSystem"));
+            Properties.Settings.Default.Reload();
+            Assert.Equal("No", Properties.Settings.Default.matchPropSystem);
+        });
+
+        [Fact]
+        public void Job22_SameTypeIsSelected() => Job(() =>
+        {
+            Place("VALVE", "Gate Valve", "0,0", "20,0");
+            Place("VALVE", "Ball Valve", "40,0");
+            Run("npidSelectSameType", "0,0");
+
+            Assert.Equal(Blocks("Gate Valve").Select(b => b.Id), Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
+        });
+
+        [Fact]
+        public void Job23_LabelsAreSelected() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0");
+            Run("npidCountLabel", "");
+            Run("npidSelLabels");
+
+            var selected = Doc.Objects.GetSelectedObjects(false, false).Single();
+            Assert.Equal("VB11-1", ((TextObject)selected).TextGeometry.Text);
+        });
+
+        [Fact]
+        public void Job24_OwnComponentGeometryIsUpdated() => Job(() =>
+        {
+            Place("EQUIPMENT", "Tank", "10,10");
+            Place("VALVE", "Gate Valve", "50,50");
+            byte[] tank, gate;
+            using (var db = new pnidEntities()) { tank = db.Component.Find(6).Data; gate = db.Component.Find(1).Data; }
+
+            AnswerMessageBox();
+            Run("npidUpdateComponentGeometry", "10,10");
+            AnswerMessageBox();
+            Run("npidUpdateComponentGeometry", "50,50");
+
+            using (var db = new pnidEntities())
+            {
+                var stored = ((GeometryBase[], ObjectAttributes[], Point3d))csMethods.DeserializeFromBytes(db.Component.Find(6).Data);
+                Assert.Equal(new Point3d(10, 10, 0), stored.Item3);
+                Assert.NotEqual(tank, db.Component.Find(6).Data);
+                Assert.Equal(gate, db.Component.Find(1).Data);
+            }
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void Job25_CopiesLoseLabelsAndExplodingWarns() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0");
+            Run("npidCountLabel", "");
+            var valve = Blocks("Gate Valve")[0];
+
+            Run("npidSelectSameType", "20,0");
+            Run("Copy", "20,0", "20,30");
+            var copy = Blocks("Gate Valve")[1];
+            Assert.Null(copy.Attributes.GetUserString("NPIDlabel"));
+            Assert.Null(copy.Attributes.GetUserString("NPIDlabelID"));
+            Assert.Equal("VB11-1", valve.Attributes.GetUserString("NPIDlabel"));
+
+            Run("npidSelectSameType", "20,0");
+            AnswerMessageBox();
+            Run("Explode");
+            Assert.Contains("EXPLODED PID BLOCKS ARE NOT COUNTED FOR BOM TABLE!", Output.ToString());
+            Assert.Equal(1, Answered);
+        });
+    }
+}

@@ -1,0 +1,245 @@
+// The rules, branches and error paths the jobs rest on, related cases grouped.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using ObvaDex.DataAccessLayer;
+using ObvaDex.Logic.Handlers;
+using Rhino;
+using Rhino.DocObjects;
+using Rhino.Geometry;
+using Xunit;
+
+namespace ObvaDex.Tests
+{
+    public class RuleTests : Harness
+    {
+        static readonly string[] OnPipe = { "0,0", "100,0" };
+
+        [Fact]
+        public void Dimensions_AreOrderedByNamingGroupThenNumber() => Job(() =>
+        {
+            var names = ((List<pidDimension>)repoDimension.GetRecords()).Select(d => d.Name);
+            Assert.Equal(new[] { "DN15", "DN25", "DN40", "DN50", "DN100", "Ø12", "Ø22", "1\"", "2\"", "1/2\"", "1 1/2\"", "2x3", "300", "Special" }, names);
+        });
+
+        [Fact]
+        public void CountLabel_GroupsCertifiedApartAndContinuesAfterTheHighestNumber() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "10,0", "20,0", "30,0");
+            var valves = Blocks("Gate Valve");
+            valves[2].Attributes.SetUserString("NPIDCertified", "Certified");
+            Run("npidCountLabel", "");
+            Assert.Equal(new[] { "VB11-1", "VB11-2", "VB12-1" }, valves.Select(v => v.Attributes.GetUserString("NPIDlabel")));
+            using (var db = new pnidEntities())
+                Assert.Equal("Certified", db.projectComponent.Single(r => r.Label == "VB12-1").Notes);
+
+            // The middle one is deleted: a new one continues after the highest number left.
+            Doc.Objects.Delete(valves[0], true, true);
+            Place("VALVE", "Gate Valve", "40,0");
+            Run("npidCountLabel", "");
+            Assert.Equal("VB11-3", Blocks("Gate Valve").Last().Attributes.GetUserString("NPIDlabel"));
+        });
+
+        [Fact]
+        public void CountLabel_ResetAsksFirstAndRenumbers() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "10,0", "20,0");
+            Run("npidCountLabel", "");
+            Doc.Objects.Delete(Blocks("Gate Valve")[0], true, true);
+
+            AnswerMessageBox("No");
+            Run("npidCountLabel", "CountType", "");
+            Assert.Equal("VB11-2", Blocks("Gate Valve")[0].Attributes.GetUserString("NPIDlabel"));
+
+            AnswerMessageBox("Yes");
+            Run("npidCountLabel", "");
+            Assert.Equal("VB11-1", Blocks("Gate Valve")[0].Attributes.GetUserString("NPIDlabel"));
+            using (var db = new pnidEntities())
+            {
+                Assert.Null(db.projectComponent.Find(2));
+                Assert.Equal("VB11-1", db.projectComponent.OrderByDescending(r => r.ID).First().Label);
+            }
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void CountLabel_NeedsAProject() => Job(() =>
+        {
+            Place("VALVE", "Gate Valve", "10,0");
+            AnswerMessageBox();
+            Run("npidCountLabel", "");
+            Assert.Null(Blocks("Gate Valve")[0].Attributes.GetUserString("NPIDlabel"));
+            Assert.Equal(1, Answered);
+        });
+
+        [Fact]
+        public void IntersectionBlocks_SkipSharedEndsAndReuseTheirDefinitions() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            DrawPipe("Bilge", "DN50", "Stainless Steel", "100,0", "100,100");
+            Run("npidAddIntersectionBlocks", "");
+            Assert.Empty(Doc.Objects.OfType<InstanceObject>());
+
+            DrawPipe("Fuel", "DN25", "PVC", "50,-50", "50,50");
+            Run("npidAddIntersectionBlocks", "Scale=x5", "");
+            Run("npidAddIntersectionBlocks", "");
+            Assert.All(Blocks("JUMP"), b => Assert.Equal(new Point3d(50, 0, 0), b.InsertionPoint));
+            Assert.Equal(2, Blocks("JUMP").Length);
+            var jumps = Blocks("JUMP");
+            Assert.Equal(5, Size(jumps[0]).Item1 / Size(jumps[1]).Item1, 6);
+        });
+
+        [Fact]
+        public void DimensionCheck_PairsInchSizesWithDN() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN40", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0", "40,0", "60,0");
+            var valves = Blocks("Gate Valve");
+            valves[0].Attributes.SetUserString("NPIDDimension", "1 1/2\"");
+            valves[1].Attributes.SetUserString("NPIDDimension", "2\"");
+            valves[2].Attributes.SetUserString("NPIDDimension", "Special");
+
+            var (comps, pipes) = CmdControlCompDims.getPIDCompsLines(Doc);
+            var wrong = CmdControlCompDims.getDimMismatchObjs(Doc, comps, pipes);
+            Assert.Equal(new[] { valves[1].Id, valves[2].Id }, wrong.Select(o => o.Id));
+        });
+
+        [Fact]
+        public void Panel_ShowsLabelPrefixOrVaries() => Job(() =>
+        {
+            Place("VALVE", "Gate Valve", "10,0", "20,0");
+            var valves = Blocks("Gate Valve");
+            valves[0].Attributes.SetUserString("NPIDlabel", "VB12-1");
+            valves[1].Attributes.SetUserString("NPIDlabel", "VB12-2");
+            Run("SelAll");
+            var panel = (ucBlockInfo)Rhino.UI.Panels.GetPanel(ucBlockInfo.PanelId);
+            Assert.Equal("VB12", Find<Label>(panel, "lblID").Text);
+
+            Run("SelNone");
+            valves[1].Attributes.SetUserString("NPIDlabel", "VB11-1");
+            Run("SelAll");
+            Assert.Equal("varies", Find<Label>(panel, "lblID").Text);
+        });
+
+        [Fact]
+        public void ApplyScale_ScalesAboutThePipeRelativeToTheStoredScale() => Job(() =>
+        {
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "50,0");
+            var valve = Blocks("Gate Valve")[0];
+            Func<double> width = () => Size(valve).Item1;
+            var one = width();
+
+            Assert.True(csGeometryHandler.ApplyScale(valve, "2"));
+            Assert.Equal(2 * one, width(), 6);
+            Assert.True(csGeometryHandler.ApplyScale(valve, "3"));
+            Assert.Equal(3 * one, width(), 6);
+            Assert.Equal("3", valve.Attributes.GetUserString("NPIDScale"));
+            Assert.Equal(new Point3d(50, 0, 0), valve.InsertionPoint);
+
+            Assert.False(csGeometryHandler.ApplyScale(valve, " "));
+            valve.Attributes.DeleteUserString("NPIDOnPipeGuid");
+            Assert.True(csGeometryHandler.ApplyScale(valve, "1"));
+            Assert.Equal(3 * one, width(), 6);
+        });
+
+        [Fact]
+        public void Layers_ChainIsBuiltOnceAndReused() => Job(() =>
+        {
+            var gate = csLayerHandler.getComponentLayerIndex("Bilge", "VALVE", "Gate Valve");
+            var count = Doc.Layers.Count();
+            var ball = csLayerHandler.getComponentLayerIndex("Bilge", "VALVE", "Ball Valve");
+            var pipe = csLayerHandler.getPipeLayerIndex("Bilge", "DN50-SS", System.Drawing.Color.Red);
+
+            Assert.Equal("NPID::Bilge::VALVE::Gate Valve", Doc.Layers[gate].FullPath);
+            Assert.Equal("NPID::Bilge::VALVE::Ball Valve", Doc.Layers[ball].FullPath);
+            Assert.Equal(count + 3, Doc.Layers.Count());
+            Assert.Equal(gate, csLayerHandler.getComponentLayerIndex("Bilge", "VALVE", "Gate Valve"));
+            Assert.Equal(System.Drawing.Color.Red, Doc.Layers[pipe].Color);
+            Assert.Equal(System.Drawing.Color.Red, Doc.Layers[Doc.Layers.FindByFullPath("NPID::Bilge", -1)].Color);
+        });
+
+        [Fact]
+        public void BomTable_UsesUnitColumnsThenTheTableItFinds() => Job(() =>
+        {
+            FormCreateBOM.compInfos = new Dictionary<string, CmdCreateBOM.componentInfo>
+            {
+                ["VB11"] = new CmdCreateBOM.componentInfo { compID = "VB11", name = "Gate Valve", count = 2, dim = "DN50" }
+            };
+            Assert.Equal(Point3d.Unset, CmdCreateBOM.getPreDefinedBOMParameters());
+            FormCreateBOM.AddBOMTableToDoc(0, 0, 10, 10, 4, 1, 3, 1);
+            var col2 = Doc.Objects.Single(o => o.Attributes.GetUserString("NPIDTableCol2") != null);
+            Assert.Equal(130, ((Curve)col2.Geometry).PointAtStart.X);
+
+            // The found table's column places and header scales are kept.
+            Doc.Objects.Transform(col2.Id, Transform.Translation(new Vector3d(20, 0, 0)), true);
+            var header = (TextObject)Doc.Objects.Single(o => o.Attributes.GetUserString("NPIDTableIDHeader") != null);
+            header.TextGeometry.DimensionScale = 2;
+            Assert.Equal(new Point3d(0, 0, 0), CmdCreateBOM.getPreDefinedBOMParameters());
+            Assert.Equal(150, FormCreateBOM.col2X);
+            foreach (var part in Doc.Objects.Where(o => o.Attributes.GetUserString("isNPIDTablePart") != null).ToArray())
+                Doc.Objects.Delete(part, true, true);
+            FormCreateBOM.AddBOMTableToDoc(0, 0, 10, 10, 4, 1, 3, 1);
+
+            Assert.Equal(150, ((Curve)Doc.Objects.Single(o => o.Attributes.GetUserString("NPIDTableCol2") != null).Geometry).PointAtStart.X);
+            var texts = Doc.Objects.OfType<TextObject>().ToDictionary(t => t.TextGeometry.Text, t => t.TextGeometry.DimensionScale);
+            Assert.Equal(2, texts["ID"]);
+            Assert.Equal(1, texts["VB11"]);
+        });
+
+        [Fact]
+        public void PipeCommands_ReportWhatIsMissing() => Job(() =>
+        {
+            // No project: the pipe is drawn but not recorded.
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Assert.Contains("Please select a project.", Output.ToString());
+            using (var db = new pnidEntities()) Assert.Empty(db.pipeLine);
+
+            // A plain curve has no pipe data for an arrow.
+            Doc.Objects.AddLine(new Line(new Point3d(0, 50, 0), new Point3d(100, 50, 0)));
+            AnswerMessageBox();
+            Run("npidAddArrow", "50,50", "70,50");
+            Assert.Empty(Doc.Objects.OfType<TextObject>());
+
+            // The pipe id text needs labelled pipes.
+            AnswerMessageBox();
+            Run("npidAddArrow", "TextType=PipeID", "50,0", "70,0");
+            Assert.Empty(Doc.Objects.OfType<TextObject>());
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void AddComponent_NeedsAComponentAndAScale() => Job(() =>
+        {
+            Run("npidAddComponent");
+            var form = Open<FormAddComponent>();
+            AnswerMessageBox();
+            Click(form, "Add");
+            Find<ListView>(form, "lvComponent").Items[0].Selected = true;
+            Find<ComboBox>(form, "cbScale").Text = "";
+            AnswerMessageBox();
+            Click(form, "Add");
+            Assert.Empty(Doc.Objects);
+            Assert.Equal(2, Answered);
+        });
+
+        [Fact]
+        public void PickingCommands_RefuseNonPidBlocks() => Job(() =>
+        {
+            Place("SYMBOLS", "JOIN", "0,0");
+            AnswerMessageBox();
+            Run("npidSelectSameType", "0,0");
+            AnswerMessageBox();
+            Run("npidMatchProperties", "0,0");
+            AnswerMessageBox();
+            Run("npidUpdateComponentGeometry", "0,0");
+            Assert.Equal(3, Answered);
+            Assert.Empty(Doc.Objects.GetSelectedObjects(false, false));
+        });
+    }
+}
