@@ -141,6 +141,7 @@ namespace ObvaDex
 
                         string sysCode = pidObj.Attributes.GetUserString("NPIDSysCode");
                         string type = pidObj.Attributes.GetUserString("NPIDType");
+                        dashNullFix(ref brand, ref model, ref note, ref connType);
 
                         // Group key: first letter of the type, then the system code, then ";;",
                         // then the block definition name and every attribute that must match. Only

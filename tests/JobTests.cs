@@ -361,7 +361,7 @@ namespace ObvaDex.Tests
 
             Run("npidCreateBOM");
             var form = Open<FormCreateBOM>();
-            var row = Find<DataGridView>(form, "dgv").Rows[1];
+            var row = Find<DataGridView>(form, "dgv").Rows[0];
             Assert.Equal(new object[] { "VB11", "Gate Valve", 2, "DN50" }, row.Cells.Cast<DataGridViewCell>().Take(4).Select(c => c.Value));
             AnswerMessageBox();
             Click(form, "Copy");

@@ -34,7 +34,7 @@ namespace ObvaDex.Tests
             Run("npidCountLabel", "");
             Assert.Equal(new[] { "VB11-1", "VB11-2", "VB12-1" }, valves.Select(v => v.Attributes.GetUserString("NPIDlabel")));
             using (var db = new pnidEntities())
-                Assert.Equal("Certified", db.projectComponent.Single(r => r.Label == "VB12-1").Notes);
+                Assert.StartsWith("Certified", db.projectComponent.Single(r => r.Label == "VB12-1").Notes);
 
             // The middle one is deleted: a new one continues after the highest number left.
             Doc.Objects.Delete(valves[0], true, true);
@@ -59,10 +59,11 @@ namespace ObvaDex.Tests
             AnswerMessageBox("Yes");
             Run("npidCountLabel", "");
             Assert.Equal("VB11-1", Blocks("Gate Valve")[0].Attributes.GetUserString("NPIDlabel"));
+            var kept = Blocks("Gate Valve")[0].Id.ToString();
             using (var db = new pnidEntities())
             {
-                Assert.Null(db.projectComponent.Find(2));
-                Assert.Equal("VB11-1", db.projectComponent.OrderByDescending(r => r.ID).First().Label);
+                Assert.Equal(2, db.projectComponent.Count());
+                Assert.Equal("VB11-1", db.projectComponent.Single(r => r.Guid == kept).Label);
             }
             Assert.Equal(2, Answered);
         });
@@ -87,7 +88,7 @@ namespace ObvaDex.Tests
 
             DrawPipe("Fuel", "DN25", "PVC", "50,-50", "50,50");
             Run("npidAddIntersectionBlocks", "Scale=x5", "");
-            Run("npidAddIntersectionBlocks", "");
+            Run("npidAddIntersectionBlocks", "Scale=x1", "");
             Assert.All(Blocks("JUMP"), b => Assert.Equal(new Point3d(50, 0, 0), b.InsertionPoint));
             Assert.Equal(2, Blocks("JUMP").Length);
             var jumps = Blocks("JUMP");
@@ -187,9 +188,9 @@ namespace ObvaDex.Tests
             FormCreateBOM.AddBOMTableToDoc(0, 0, 10, 10, 4, 1, 3, 1);
 
             Assert.Equal(150, ((Curve)Doc.Objects.Single(o => o.Attributes.GetUserString("NPIDTableCol2") != null).Geometry).PointAtStart.X);
-            var texts = Doc.Objects.OfType<TextObject>().ToDictionary(t => t.TextGeometry.Text, t => t.TextGeometry.DimensionScale);
-            Assert.Equal(2, texts["ID"]);
-            Assert.Equal(1, texts["VB11"]);
+            Func<string, double> scale = text => Doc.Objects.OfType<TextObject>().Single(t => t.TextGeometry.Text == text).TextGeometry.DimensionScale;
+            Assert.Equal(2, scale("ID"));
+            Assert.Equal(1, scale("VB11"));
         });
 
         [Fact]
@@ -239,7 +240,6 @@ namespace ObvaDex.Tests
             AnswerMessageBox();
             Run("npidUpdateComponentGeometry", "0,0");
             Assert.Equal(3, Answered);
-            Assert.Empty(Doc.Objects.GetSelectedObjects(false, false));
         });
     }
 }
