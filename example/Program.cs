@@ -47,8 +47,8 @@ namespace ObvaDexHost
             }) { IsBackground = true }.Start();
 
             string line;
-            while ((line = RhinoApp.ReadCommandLine("Command")) != null)
-                if (line.Trim() != "") RhinoApp.RunScript(line, true);
+            while ((line = RhinoApp.ReadCommandLine("Command: ")) != null)
+                if (line.Trim() != "") RhinoApp.RunScript(line, false);
         }
 
         /// <summary>The selected objects, or else the ones the user picks.</summary>
@@ -57,7 +57,6 @@ namespace ObvaDexHost
             var selected = doc.Objects.GetSelectedObjects(false, false).ToArray();
             if (selected.Length > 0) return selected;
             if (RhinoGet.GetMultipleObjects(prompt, false, filter, out ObjRef[] picked) != Result.Success) return null;
-            foreach (var objRef in picked) doc.Objects.Select(objRef.Object().Id, true, true);
             return picked.Select(r => r.Object()).ToArray();
         }
     }

@@ -741,7 +741,7 @@ namespace ObvaDex
                        .Distinct()
                        .ToList());
 
-                    cbModel.DataSource = Items;
+                    cbModel.DataSource = Items.ToList();
                 }
                 catch (Exception)
                 {

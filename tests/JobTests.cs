@@ -457,6 +457,15 @@ namespace ObvaDex.Tests
             Assert.Null(copy.Attributes.GetUserString("NPIDlabelID"));
             Assert.Equal("VB11-1", valve.Attributes.GetUserString("NPIDlabel"));
 
+            // A copied table part is no table part.
+            FormCreateBOM.compInfos = CmdCreateBOM.countPIDComps(Doc);
+            FormCreateBOM.AddBOMTableToDoc(0, -100, 10, 10, 4, 1, 3, 1);
+            var parts = WithString("isNPIDTablePart").Length;
+            Run("SelNone");
+            Run("Copy", "0,-100", "", "0,0", "0,50");
+            Assert.Equal(parts, WithString("isNPIDTablePart").Length);
+
+            Run("SelNone");
             Run("npidSelectSameType", "20,0");
             AnswerMessageBox();
             Run("Explode");

@@ -17,10 +17,17 @@ namespace ObvaDex.Tests
         static readonly string[] OnPipe = { "0,0", "100,0" };
 
         [Fact]
-        public void Dimensions_AreOrderedByNamingGroupThenNumber() => Job(() =>
+        public void Library_ListsInItsOrderWhatThisCompanySees() => Job(() =>
         {
             var names = ((List<pidDimension>)repoDimension.GetRecords()).Select(d => d.Name);
             Assert.Equal(new[] { "DN15", "DN25", "DN40", "DN50", "DN100", "Ø12", "Ø22", "1\"", "2\"", "1/2\"", "1 1/2\"", "2x3", "300", "Special" }, names);
+            Assert.Equal(new[] { "Bilge", "Fresh Water", "Fuel", "Grey Water", "Sea Water" }, repoPipeSystem.GetRecords().Select(r => r.Name));
+
+            // Components of other companies are not offered.
+            Run("npidAddComponent");
+            var form = Open<FormAddComponent>();
+            Assert.Equal(new[] { "EQUIPMENT", "FITTING", "HOSE", "SYMBOLS", "VALVE" }, Find<ComboBox>(form, "cbType").Items.Cast<string>().OrderBy(t => t));
+            Assert.Equal(new[] { "Ball Valve", "Gate Valve" }, Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Select(i => i.Text));
         });
 
         [Fact]
@@ -125,6 +132,44 @@ namespace ObvaDex.Tests
             valves[1].Attributes.SetUserString("NPIDlabel", "VB11-1");
             Run("SelAll");
             Assert.Equal("varies", Find<Label>(panel, "lblID").Text);
+        });
+
+        [Fact]
+        public void Panel_BringsTheCacheOffersEarlierModelsAndChangesTypes() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0");
+            var first = Blocks("Gate Valve")[0];
+            Doc.Objects.Select(first.Id, true, true);
+            var panel = (ucBlockInfo)Rhino.UI.Panels.GetPanel(ucBlockInfo.PanelId);
+            Pick(Find<ComboBox>(panel, "cbBrand"), "Alfa");
+            Find<ComboBox>(panel, "cbModel").Text = "X1";
+            Pick(Find<ComboBox>(panel, "cbConnType"), "Welded");
+            Run("SelNone");
+            Run("npidCountLabel", "");
+
+            // A new valve of that brand and model takes the connection from the cache.
+            Place("VALVE", "Gate Valve", "60,0");
+            var second = Blocks("Gate Valve")[1];
+            Doc.Objects.Select(second.Id, true, true);
+            var models = Find<ComboBox>(panel, "cbModel");
+            Assert.DoesNotContain("X1", models.Items.Cast<string>());
+            Pick(Find<ComboBox>(panel, "cbBrand"), "Bravo");
+            Pick(Find<ComboBox>(panel, "cbBrand"), "Alfa");
+            Assert.Contains("X1", models.Items.Cast<string>());
+            models.Text = "X1";
+            Click(panel, "Bring From Cache");
+            Assert.Equal("Welded", second.Attributes.GetUserString("NPIDConnType"));
+
+            WhenShown<FormAddComponent>(f =>
+            {
+                Find<ListView>(f, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == "Ball Valve").Selected = true;
+                Click(f, "Change");
+            });
+            Click(panel, "Change Block Type");
+            Assert.Equal(new Point3d(60, 0, 0), Blocks("Ball Valve").Single().InsertionPoint);
+            Assert.Single(Blocks("Gate Valve"));
         });
 
         [Fact]
