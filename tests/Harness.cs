@@ -62,7 +62,12 @@ namespace ObvaDex.Tests
             foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f.Controls.Count > 0 && f.Controls[0] is ucBlockInfo)).ToList())
                 form.Close();
             foreach (var name in new[] { "pnid", "general" }) Sqlite(name);
-            Properties.Settings.Default.Reset();
+            // A new user: no saved settings.
+            var appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            if (Directory.Exists(appData))
+                foreach (var saved in Directory.GetFiles(appData, "user.config", SearchOption.AllDirectories).Where(f => f.Contains("ObvaDex.Tests")))
+                    File.Delete(saved);
+            Properties.Settings.Default.Reload();
             RhinoApp.InputEnded = true;
             while (RhinoApp.ReadCommandLine("") != null) { }
             Output = new StringWriter();
@@ -86,7 +91,8 @@ namespace ObvaDex.Tests
                 PanelShownAfterLoad = Rhino.UI.Panels.IsPanelVisible(ucBlockInfo.PanelId);
                 Rhino.UI.Panels.ClosePanel(ucBlockInfo.PanelId);
                 Sqlite("general");
-                Properties.Settings.Default.Reset();
+                Start();
+                return;
             }
             Doc = RhinoDoc.Create(null);
         }

@@ -162,6 +162,7 @@ namespace ObvaDex.Tests
             Assert.Equal("Demo Yacht", Properties.Settings.Default.projectName);
             Run("npidAddComponent");
             Assert.Equal("Demo Yacht", Find<Label>(Open<FormAddComponent>(), "lblProjectName").Text);
+            Assert.Equal("1", Find<ComboBox>(Open<FormAddComponent>(), "cbScale").Text);
         });
 
         [Fact]

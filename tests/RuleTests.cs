@@ -158,7 +158,9 @@ namespace ObvaDex.Tests
             Pick(Find<ComboBox>(panel, "cbBrand"), "Bravo");
             Pick(Find<ComboBox>(panel, "cbBrand"), "Alfa");
             Assert.Contains("X1", models.Items.Cast<string>());
-            models.Text = "X1";
+            second.Attributes.SetUserString("NPIDModel", "X1");
+            Run("SelNone");
+            Doc.Objects.Select(second.Id, true, true);
             Click(panel, "Bring From Cache");
             Assert.Equal("Welded", second.Attributes.GetUserString("NPIDConnType"));
 
