@@ -45,7 +45,12 @@ namespace ObvaDex.Tests
             var done = new ManualResetEventSlim();
             work.Add(() =>
             {
-                try { Start(); body(); }
+                try
+                {
+                    if (!loaded) { Start(); Load(); }
+                    Start();
+                    body();
+                }
                 catch (Exception e) { error = e; }
                 finally { done.Set(); }
             });
@@ -72,29 +77,28 @@ namespace ObvaDex.Tests
             while (RhinoApp.ReadCommandLine("") != null) { }
             Output = new StringWriter();
             Console.SetOut(Output);
-            if (!loaded)
-            {
-                loaded = true;
-                // A newer version row in the general database: loading tells about it once.
-                csAppConfig.generalStr = "Data Source=" + Path.Combine(folder, "general.db");
-                using (var db = new generalEntities())
-                {
-                    var row = db.PluginParameter.Single(r => r.Plugin == "ObvaDex" && r.Name == "FixedVersion");
-                    row.Value = "9.0.0";
-                    row.Info = "New symbols";
-                    db.SaveChanges();
-                }
-                WhenShown(f => f.Text.Contains("9.0.0"), f => { VersionNotices++; Click(f, "Yes"); });
-                ObvaDexHost.Host.Load(folder);
-                DontShowVersionAfterLoad = Properties.Settings.Default.dontShowVersion;
-                Rhino.UI.Panels.OpenPanel(ucBlockInfo.PanelId, true);
-                PanelShownAfterLoad = Rhino.UI.Panels.IsPanelVisible(ucBlockInfo.PanelId);
-                Rhino.UI.Panels.ClosePanel(ucBlockInfo.PanelId);
-                Sqlite("general");
-                Start();
-                return;
-            }
             Doc = RhinoDoc.Create(null);
+        }
+
+        /// <summary>Loads the plug-in as the host does (once, on a fresh start).</summary>
+        static void Load()
+        {
+            loaded = true;
+            // A newer version row in the general database: loading tells about it once.
+            csAppConfig.generalStr = "Data Source=" + Path.Combine(folder, "general.db");
+            using (var db = new generalEntities())
+            {
+                var row = db.PluginParameter.Single(r => r.Plugin == "ObvaDex" && r.Name == "FixedVersion");
+                row.Value = "9.0.0";
+                row.Info = "New symbols";
+                db.SaveChanges();
+            }
+            WhenShown(f => f.Text.Contains("9.0.0"), f => { VersionNotices++; Click(f, "Yes"); });
+            ObvaDexHost.Host.Load(folder);
+            DontShowVersionAfterLoad = Properties.Settings.Default.dontShowVersion;
+            Rhino.UI.Panels.OpenPanel(ucBlockInfo.PanelId, true);
+            PanelShownAfterLoad = Rhino.UI.Panels.IsPanelVisible(ucBlockInfo.PanelId);
+            Rhino.UI.Panels.ClosePanel(ucBlockInfo.PanelId);
         }
 
         static void Sqlite(string name)
