@@ -2,7 +2,8 @@
 // not Rhino. It loads ObvaDex.dll as Rhino loads a plug-in, makes the document, the plug-in and
 // one instance of each command class, then reads typed lines: a command name runs that command
 // and the lines after it answer its prompts. Beside the plug-in's commands it has the few Rhino
-// commands the plug-in reacts to: Copy, Explode, SelAll, SelNone, and List to print the document.
+// commands the plug-in reacts to: Copy, Explode, SelAll, SelNone, Polyline to draw a plain curve, and
+// List to print the document.
 using System;
 using System.IO;
 using System.Linq;
@@ -94,6 +95,22 @@ namespace ObvaDexHost
                 foreach (var part in block.GetSubObjects()) doc.Objects.Add(part.Geometry, part.Attributes);
                 doc.Objects.Delete(block, true, true);
             }
+            return Result.Success;
+        }
+    }
+
+    public class PolylineCommand : Command
+    {
+        public override string EnglishName => "Polyline";
+
+        protected override Result RunCommand(RhinoDoc doc, RunMode mode)
+        {
+            var points = new System.Collections.Generic.List<Point3d>();
+            Result res;
+            while ((res = RhinoGet.GetPoint("Next point of polyline", true, out Point3d point)) == Result.Success)
+                points.Add(point);
+            if (res == Result.Cancel) return Result.Cancel;
+            doc.Objects.AddPolyline(points);
             return Result.Success;
         }
     }

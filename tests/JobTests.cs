@@ -212,8 +212,10 @@ namespace ObvaDex.Tests
         [Fact]
         public void Job11_ExistingCurvesBecomePipes() => Job(() =>
         {
-            var a = Doc.Objects.AddLine(new Line(new Point3d(0, 0, 0), new Point3d(100, 0, 0)));
-            var b = Doc.Objects.AddLine(new Line(new Point3d(0, 50, 0), new Point3d(100, 50, 0)));
+            Run("Polyline", "0,0", "100,0", "100,25", "");
+            var a = Doc.Objects.Last().Id;
+            Run("Polyline", "0,50", "100,50", "");
+            var b = Doc.Objects.Last().Id;
             WithSystem("npidDefineLine", "Fuel", "DN25", "PVC", "50,0", "");
             WithSystem("npidEditLine", "Fresh Water", "DN40", "Copper Nickel", "50,50", "");
 
