@@ -56,9 +56,13 @@ namespace ObvaDex
                 obj.Attributes.DeleteUserString("NPIDTableBRANDHeader");
                 obj.Attributes.DeleteUserString("NPIDTableMODELHeader");
                 obj.Attributes.DeleteUserString("NPIDTableNOTESHeader");
+                obj.Attributes.DeleteUserString("NPIDTableTopmostLine");
                 obj.Attributes.DeleteUserString("isNPIDTablePart");
                 obj.CommitChanges();
             }
+
+            if (Rhino.Commands.Command.InCommand() && cmdName == "Copy")
+                controlCopyWithText(obj);
         }
 
         private static void controlCopyWithText(RhinoObject obj)

@@ -131,11 +131,14 @@ namespace ObvaDex
 
         }
         /// <summary>
-        /// This runs when the selection is released. It unbinds and empties every combo while its
-        /// handlers are detached, so clearing them applies nothing to any object.
+        /// This runs when the selection is released. It forgets the released objects, and unbinds
+        /// and empties every combo while its handlers are detached, so clearing them applies
+        /// nothing to any object.
         /// </summary>
         internal void CompsReleased()
         {
+            selObjs = new List<RhinoObject>();
+            filteredObjs = new List<RhinoObject>();
             cbCompNames.SelectedIndexChanged -= cbCompNames_SelectedIndexChanged;
             lblID.Text = "-";
             #region nullifyCBs

@@ -72,6 +72,8 @@ namespace ObvaDex.Tests
 
             Run("SelNone");
             Assert.Equal("", Find<ComboBox>(panel, "cbSystem").Text);
+            Find<ComboBox>(panel, "cbNotes").Text = "released";
+            Assert.All(valves, v => Assert.Equal("Bilge", v.Attributes.GetUserString("NPIDSystem")));
         });
 
         [Fact]
@@ -352,6 +354,14 @@ namespace ObvaDex.Tests
             var qty = Doc.Objects.OfType<TextObject>().Where(t => t.Attributes.GetUserString("isNPIDTablePart") != null)
                 .Single(t => t.TextGeometry.Text == "3");
             Assert.Equal(Properties.Settings.Default.createBOMRowTextHeight, qty.TextGeometry.TextHeight);
+
+            // A component off every pipe is counted with the others.
+            Place("EQUIPMENT", "Bilge Pump", "500,500");
+            Run("npidCountLabel", "");
+            var comps = WithString("NPIDComponentID");
+            Assert.All(comps, c => Assert.NotNull(c.Attributes.GetUserString("NPIDlabel")));
+            using (var db = new pnidEntities())
+                Assert.Equal(comps.Length, db.projectComponent.Count(r => r.ProjectID == 1));
         });
 
         [Fact]
@@ -453,12 +463,18 @@ namespace ObvaDex.Tests
             Run("npidCountLabel", "");
             var valve = Blocks("Gate Valve")[0];
 
-            Run("npidSelectSameType", "20,0");
-            Run("Copy", "20,0", "20,30");
+            var label = Doc.Objects.OfType<TextObject>().Single().TextGeometry.Plane.Origin;
+            Run("Copy", "20,1", label.X + "," + label.Y, "", "20,0", "20,30");
             var copy = Blocks("Gate Valve")[1];
             Assert.Null(copy.Attributes.GetUserString("NPIDlabel"));
             Assert.Null(copy.Attributes.GetUserString("NPIDlabelID"));
             Assert.Equal("VB11-1", valve.Attributes.GetUserString("NPIDlabel"));
+            // The copied label text belongs to the copy: after a count each valve has its own.
+            Assert.Equal(copy.Id.ToString(), Doc.Objects.OfType<TextObject>().Last().Attributes.GetUserString("NPIDLabelFor"));
+            Run("npidCountLabel", "");
+            foreach (var v in new[] { valve, copy })
+                Assert.Equal(v.Attributes.GetUserString("NPIDlabel"), Doc.Objects.OfType<TextObject>()
+                    .Single(t => t.Attributes.GetUserString("NPIDLabelFor") == v.Id.ToString()).TextGeometry.Text);
 
             // A copied table part is no table part.
             FormCreateBOM.compInfos = CmdCreateBOM.countPIDComps(Doc);
@@ -467,6 +483,7 @@ namespace ObvaDex.Tests
             Run("SelNone");
             Run("Copy", "0,-100", "", "0,0", "0,50");
             Assert.Equal(parts, WithString("isNPIDTablePart").Length);
+            Assert.Single(WithString("NPIDTableTopmostLine"));
 
             Run("SelNone");
             Run("npidSelectSameType", "20,0");

@@ -198,8 +198,8 @@ namespace Rhino.DocObjects.Tables
         {
             get
             {
-                if (index < 0 || index >= layers.Count) throw new IndexOutOfRangeException("No layer with index " + index);
-                return layers[index];
+                // As in Rhino, an index out of range gives the current layer (always the first here).
+                return index < 0 || index >= layers.Count ? layers[0] : layers[index];
             }
         }
 
