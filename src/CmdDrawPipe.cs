@@ -160,7 +160,7 @@ namespace ObvaDex
                 }
 
                 // Get the largest index 
-                pipeLine maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).OrderByDescending(r => r.Label).FirstOrDefault();
+                pipeLine maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
                 int maxIndex = 0;
                 // Labels must begin with an integer before "-"; anything else makes Convert throw.
                 if (maxPipe != null) maxIndex = Convert.ToInt32(maxPipe.Label.Split("-".ToArray())[0]);

@@ -81,9 +81,8 @@ namespace ObvaDex
                 projId = Properties.Settings.Default.projectId;
 
                 // Get the largest pipe label index 
-                maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).OrderByDescending(r => r.Label).FirstOrDefault();
+                maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
                 maxIndex = 0;
-                // Same text ordering as in CmdDrawPipe: "9" sorts above "10".
                 if (maxPipe != null) maxIndex = Convert.ToInt32(maxPipe.Label.Split("-".ToArray())[0]);
             }
 

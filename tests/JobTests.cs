@@ -239,6 +239,12 @@ namespace ObvaDex.Tests
             var arrow = Blocks("FLOW").Single().Geometry.GetBoundingBox(true).Center;
             Assert.True(arrow.DistanceTo(new Point3d(100, 50, 0)) < 0.01);
             Assert.Contains("2-DN50-SS", Texts());
+
+            // Past 9 each pipe takes the next number, not the one after "9" in text order.
+            for (var y = 20; y <= 180; y += 20) DrawPipe("Bilge", "DN50", "Stainless Steel", "0," + y, "50," + y);
+            Run("npidLabelPipes", "");
+            using (var db = new pnidEntities())
+                Assert.Equal(Enumerable.Range(1, 20).Select(n => n.ToString()), db.pipeLine.OrderBy(r => r.ID).AsEnumerable().Select(r => r.Label.Split('-')[0]));
         });
 
         [Fact]
