@@ -163,7 +163,7 @@ namespace ObvaDex
                             
                             objCounts.Add(key, new countLabelInfo()
                             {
-                                compID = type.First() + sysCode + (10 + preCount + 1).ToString(),
+                                compID = pidObj.Attributes.GetUserString("NPIDlabel").Split("-".ToArray())[0],
                                 count = 1
                             });
 

@@ -51,6 +51,21 @@ namespace ObvaDex.Tests
         });
 
         [Fact]
+        public void CountLabel_LabelledComponentsKeepTheirGroup() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "20,0");
+            Run("npidCountLabel", "");
+            Place("VALVE", "Ball Valve", "50,0");
+            Run("npidCountLabel", "");
+            Place("VALVE", "Gate Valve", "80,0");
+            Run("npidCountLabel", "");
+            Assert.Equal(new[] { "VB11-1", "VB11-2" }, Blocks("Gate Valve").Select(v => v.Attributes.GetUserString("NPIDlabel")));
+            Assert.Equal("VB12-1", Blocks("Ball Valve")[0].Attributes.GetUserString("NPIDlabel"));
+        });
+
+        [Fact]
         public void CountLabel_ResetAsksFirstAndRenumbers() => Job(() =>
         {
             Properties.Settings.Default.projectId = 1;
