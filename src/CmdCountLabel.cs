@@ -159,7 +159,7 @@ namespace ObvaDex
                         else
                         {
                             // "A-001"  "A"+ 11
-                            int preCount = objCounts.Keys.Where(r => r.StartsWith(type.First().ToString() + sysCode)).Count();
+                            int preCount = objCounts.Keys.Where(r => r.StartsWith(type.First().ToString() + sysCode + ";;")).Count();
                             
                             objCounts.Add(key, new countLabelInfo()
                             {
@@ -238,9 +238,9 @@ namespace ObvaDex
                         }
                         else
                         {
-                            // Same numbering rule as in the first pass, so groups first seen here
-                            // continue after the groups built from labelled objects.
-                            int preCount = objCounts.Keys.Where(r => r.StartsWith(type.First().ToString() + sysCode)).Count();
+                            // A new group is numbered after those of its type and system, so groups
+                            // first seen here continue after the groups built from labelled objects.
+                            int preCount = objCounts.Keys.Where(r => r.StartsWith(type.First().ToString() + sysCode + ";;")).Count();
 
                             objCounts.Add(key, new countLabelInfo()
                             {

@@ -51,7 +51,7 @@ namespace ObvaDex.Tests
         });
 
         [Fact]
-        public void CountLabel_LabelledComponentsKeepTheirGroup() => Job(() =>
+        public void CountLabel_KeepsEachGroupsNumberAndNumbersEachSystemApart() => Job(() =>
         {
             Properties.Settings.Default.projectId = 1;
             DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
@@ -63,6 +63,13 @@ namespace ObvaDex.Tests
             Run("npidCountLabel", "");
             Assert.Equal(new[] { "VB11-1", "VB11-2" }, Blocks("Gate Valve").Select(v => v.Attributes.GetUserString("NPIDlabel")));
             Assert.Equal("VB12-1", Blocks("Ball Valve")[0].Attributes.GetUserString("NPIDlabel"));
+
+            // Fresh Water ("VFW") groups are not counted for Fuel ("VF").
+            DrawPipe("Fresh Water", "DN25", "Copper Nickel", "0,50", "100,50");
+            DrawPipe("Fuel", "DN40", "PVC", "0,100", "100,100");
+            Place("VALVE", "Gate Valve", "50,50", "50,100");
+            Run("npidCountLabel", "");
+            Assert.Equal(new[] { "VFW11-1", "VF11-1" }, Blocks("Gate Valve").Skip(2).Select(v => v.Attributes.GetUserString("NPIDlabel")));
         });
 
         [Fact]
