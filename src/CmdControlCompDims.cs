@@ -98,15 +98,15 @@ namespace ObvaDex
                     }
                     if (connectedObj == null) continue;
 
-                    // A match counts when the pipe's NPIDDimension contains the component's value
-                    // as a substring. Failing that, the paired unit from dimInchMMpairs is tried.
-                    if (!connectedObj.Attributes.GetUserString("NPIDDimension").Contains(compRObj.Attributes.GetUserString("NPIDDimension")))
+                    // A match counts when the pipe's NPIDDimension equals the component's value.
+                    // Failing that, the paired unit from dimInchMMpairs is tried.
+                    if (!connectedObj.Attributes.GetUserString("NPIDDimension").Equals(compRObj.Attributes.GetUserString("NPIDDimension")))
                     {
                         try
                         {
                             // A missing pair key or a null user string throws, and the inner catch
                             // then marks the component as mismatched.
-                            if (!connectedObj.Attributes.GetUserString("NPIDDimension").Contains(csData.dimInchMMpairs[compRObj.Attributes.GetUserString("NPIDDimension")])) dimMismatchObjs.Add(compRObj);
+                            if (!connectedObj.Attributes.GetUserString("NPIDDimension").Equals(csData.dimInchMMpairs[compRObj.Attributes.GetUserString("NPIDDimension")])) dimMismatchObjs.Add(compRObj);
                         }
                         catch
                         {

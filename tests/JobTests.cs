@@ -327,6 +327,18 @@ namespace ObvaDex.Tests
             Run("npidControlCompDims");
             Assert.Equal(new[] { wrong.Id }, Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
             Assert.Equal(1, Answered);
+
+            // Sizes are whole values: a 2" valve on a 1 1/2" pipe is wrong, and so is a 3/8" one
+            // (DN10) on a DN100 pipe.
+            DrawPipe("Bilge", "1 1/2\"", "Stainless Steel", "0,50", "100,50");
+            DrawPipe("Bilge", "DN100", "Stainless Steel", "0,100", "100,100");
+            Place("VALVE", "Gate Valve", "30,50", "30,100");
+            var inch = Blocks("Gate Valve").Skip(2).ToArray();
+            inch[0].Attributes.SetUserString("NPIDDimension", "2\"");
+            inch[1].Attributes.SetUserString("NPIDDimension", "3/8\"");
+            AnswerMessageBox();
+            Run("npidControlCompDims");
+            Assert.Equal(new[] { wrong.Id, inch[0].Id, inch[1].Id }, Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
         });
 
         [Fact]
