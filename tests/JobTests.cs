@@ -243,6 +243,12 @@ namespace ObvaDex.Tests
             var arrow = Blocks("FLOW").Single().Geometry.GetBoundingBox(true).Center;
             Assert.True(arrow.DistanceTo(new Point3d(100, 50, 0)) < 0.01);
             Assert.Contains("2-DN50-SS", Texts());
+
+            // Past 9 each pipe takes the next number, not the one after "9" in text order.
+            for (var y = 20; y <= 180; y += 20) DrawPipe("Bilge", "DN50", "Stainless Steel", "0," + y, "50," + y);
+            Run("npidLabelPipes", "");
+            using (var db = new pnidEntities())
+                Assert.Equal(Enumerable.Range(1, 20).Select(n => n.ToString()), db.pipeLine.OrderBy(r => r.ID).AsEnumerable().Select(r => r.Label.Split('-')[0]));
         });
 
         [Fact]
@@ -325,6 +331,18 @@ namespace ObvaDex.Tests
             Run("npidControlCompDims");
             Assert.Equal(new[] { wrong.Id }, Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
             Assert.Equal(1, Answered);
+
+            // Sizes are whole values: a 2" valve on a 1 1/2" pipe is wrong, and so is a 3/8" one
+            // (DN10) on a DN100 pipe.
+            DrawPipe("Bilge", "1 1/2\"", "Stainless Steel", "0,50", "100,50");
+            DrawPipe("Bilge", "DN100", "Stainless Steel", "0,100", "100,100");
+            Place("VALVE", "Gate Valve", "30,50", "30,100");
+            var inch = Blocks("Gate Valve").Skip(2).ToArray();
+            inch[0].Attributes.SetUserString("NPIDDimension", "2\"");
+            inch[1].Attributes.SetUserString("NPIDDimension", "3/8\"");
+            AnswerMessageBox();
+            Run("npidControlCompDims");
+            Assert.Equal(new[] { wrong.Id, inch[0].Id, inch[1].Id }, Doc.Objects.GetSelectedObjects(false, false).Select(o => o.Id));
         });
 
         [Fact]
