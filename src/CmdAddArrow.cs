@@ -169,11 +169,10 @@ namespace ObvaDex
                 Plane planeText = new Plane(pt, xAxVector, yAxVector);
                 planeText.Translate(pln.YAxis * txtSpacing);
 
-                // Pipe data is read from the first object on the picked curve's layer that has a
-                // material code, not from the picked curve itself.
-                RhinoObject pipeObj = doc.Objects.FindByLayer(doc.Layers[objRef.Object().Attributes.LayerIndex]).Where(r => r.Attributes.GetUserString("NPIDMaterialCode") != null).FirstOrDefault();
+                // Pipe data is read from the picked curve; one without a material code is no pipe.
+                RhinoObject pipeObj = objRef.Object();
                 string textCon = "";
-                if (pipeObj == null)
+                if (pipeObj.Attributes.GetUserString("NPIDMaterialCode") == null)
                 {
                     csLogger.msgBox("PLEASE USE NPIDDRAWPIPE COMMAND TO DRAW PIPES! SELECTED PIPE IS MISSING NPID INFORMATION!");
                     return Result.Failure;

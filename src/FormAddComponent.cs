@@ -230,18 +230,17 @@ namespace ObvaDex
 									geoAttrs.Value.Item2[i].DisplayOrder = 3;
 							}
 
-                            var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", Point3d.Origin, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
+                            var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
                             // Add returns -1 when a block of that name already exists. The
                             // existing definition is then reused, so a changed database symbol
                             // does not replace the one in the document.
                             if (blockIndex2 == -1)
                                 blockIndex2 = doc.InstanceDefinitions.Find(comp.Name).Index;
 
+							// The definition is made around the stored base point, so the instance
+							// starts at the origin, is scaled and rotated about it, and its
+							// insertion point is the picked point.
 							var id2 = doc.Objects.AddInstanceObject(blockIndex2, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
-							var orgPt2 = geoAttrs.Value.Item3;
-							// Moves the symbol's base point to the origin, so scaling and rotation
-							// happen about it before it is moved to the picked point.
-							doc.Objects.Transform(id2, Transform.Translation(Point3d.Origin - orgPt2), true);
 							var obj2 = new ObjRef(id2).Object();
 
 							// This branch cannot be reached, because an empty scale already
@@ -264,18 +263,16 @@ namespace ObvaDex
 								var crv = gp.PointOnObject().Curve();
 								crv.ClosestPoint(pt, out double outParam);
 								var tan = crv.TangentAt(outParam);
-								// VectorAngle is unsigned, from 0 to pi, so a tangent at -90° and
-								// one at +90° give the same rotation.
-								var angle = Vector3d.VectorAngle(Vector3d.XAxis, tan);
+								// The signed angle of the tangent in the XY plane, from -pi to pi.
+								var angle = Math.Atan2(tan.Y, tan.X);
 								doc.Objects.Transform(id2, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
 
 								obj2 = new ObjRef(id2).Object();
 
-								// The pipe data is taken from the first object on the picked
-								// curve's layer that has a dimension, which may not be the picked
-								// curve itself.
-								var pipe = doc.Objects.FindByLayer(doc.Layers[gp.PointOnObject().Object().Attributes.LayerIndex]).Where(r => r.Attributes.GetUserString("NPIDDimension") != null).FirstOrDefault();
-								if (pipe == null)
+								// The pipe data is taken from the picked curve; one without a
+								// dimension is no pipe.
+								var pipe = gp.PointOnObject().Object();
+								if (pipe.Attributes.GetUserString("NPIDDimension") == null)
 								{
 									csLogger.log("Selected pipe is not valid!");
 								}
@@ -366,6 +363,8 @@ namespace ObvaDex
 					var system = obj.Attributes.GetUserString("NPIDSystem");
 					var pipeId = obj.Attributes.GetUserString("NPIDOnPipe");
 					var sysCD = obj.Attributes.GetUserString("NPIDSysCode");
+					var dimId = obj.Attributes.GetUserString("NPIDDimensionID");
+					var sysId = obj.Attributes.GetUserString("NPIDSysID");
 					var pipeGuidStr = obj.Attributes.GetUserString("NPIDOnPipeGuid");
 					var scale = obj.Attributes.GetUserString("NPIDScale");
 					var objCenterPt = obj.Geometry.GetBoundingBox(true).Center;
@@ -390,19 +389,17 @@ namespace ObvaDex
 					var comp = ctx.Component.Where(r => r.ID == ID).FirstOrDefault();
 
 					var geoAttrs = csMethods.DeserializeFromBytes(comp.Data) as (GeometryBase[], ObjectAttributes[], Point3d)?;
-					var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", Point3d.Origin, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
+					var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
 					if (blockIndex2 == -1)
 						blockIndex2 = doc.InstanceDefinitions.Find(comp.Name).Index;
 
 					var id2 = doc.Objects.AddInstanceObject(blockIndex2, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
-					var orgPt2 = geoAttrs.Value.Item3;
-					doc.Objects.Transform(id2, Transform.Translation(Point3d.Origin - orgPt2), true);
 					var obj2 = new ObjRef(id2).Object();
 					// Reuses the scale stored on the old object, not the value in the dialog.
 					doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(scale)), true);
 					doc.Objects.Transform(id2, Transform.Translation(pt - Point3d.Origin), true);
 					var tan = crv.TangentAt(outParam);
-					var angle = Vector3d.VectorAngle(Vector3d.XAxis, tan);
+					var angle = Math.Atan2(tan.Y, tan.X);
 					doc.Objects.Transform(id2, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
 
 					obj2 = new ObjRef(id2).Object();
@@ -411,6 +408,8 @@ namespace ObvaDex
 					obj2.Attributes.SetUserString("NPIDSystem", system);
 					obj2.Attributes.SetUserString("NPIDOnPipe", pipeId);
 					obj2.Attributes.SetUserString("NPIDSysCode", sysCD);
+					obj2.Attributes.SetUserString("NPIDDimensionID", dimId);
+					obj2.Attributes.SetUserString("NPIDSysID", sysId);
 					obj2.Attributes.SetUserString("NPIDOnPipeGuid", pipeGuidStr);
 					obj2.Attributes.SetUserString("NPIDType", comp.Type);
 					obj2.Attributes.SetUserString("isNPIDBlock", "true");

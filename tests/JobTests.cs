@@ -94,6 +94,19 @@ namespace ObvaDex.Tests
             Assert.Equal("1", onPipe.Attributes.GetUserString("NPIDComponentID"));
             Assert.Equal(new Point3d(50, 50, 0), valves[1].InsertionPoint);
             Assert.Equal("-", valves[1].Attributes.GetUserString("NPIDSystem"));
+
+            // Placed on the second of two pipes on one layer, it takes that pipe's data, not the first's.
+            DrawPipe("Bilge", "DN15", "Copper Nickel", "0,200", "100,200");
+            var second = DrawPipe("Bilge", "DN15", "Copper Nickel", "0,300", "100,300");
+            Run("npidLabelPipes", "");
+            Place("VALVE", "Ball Valve", "30,300");
+            Assert.Equal(second.Attributes.GetUserString("NPIDPipeID"), Blocks("Ball Valve").Single().Attributes.GetUserString("NPIDOnPipe"));
+
+            // On a pipe that runs downward the pump turns down with it: its triangle points along the pipe.
+            DrawPipe("Bilge", "DN50", "Stainless Steel", "400,0", "500,-100");
+            Place("EQUIPMENT", "Bilge Pump", "450,-50");
+            var tip = ((PolylineCurve)Blocks("Bilge Pump").Single().GetSubObjects()[1].Geometry).ToPolyline()[1];
+            Assert.True(tip.DistanceTo(new Point3d(450 + 4 / Math.Sqrt(2), -50 - 4 / Math.Sqrt(2), 0)) < 1e-9);
         });
 
         [Fact]
@@ -113,6 +126,20 @@ namespace ObvaDex.Tests
             Assert.Equal("DN50", ball.Attributes.GetUserString("NPIDDimension"));
             Assert.Equal("NPID::Bilge::VALVE::Ball Valve", LayerOf(ball));
             Assert.Equal("2", ball.Attributes.GetUserString("NPIDComponentID"));
+            Assert.Equal("4", ball.Attributes.GetUserString("NPIDDimensionID"));
+            Assert.Equal("1", ball.Attributes.GetUserString("NPIDSysID"));
+
+            // On a pipe that runs downward the new component turns down with it: the pump's
+            // triangle points along the pipe.
+            DrawPipe("Bilge", "DN50", "Stainless Steel", "400,0", "500,-100");
+            Place("VALVE", "Gate Valve", "450,-50");
+            Run("npidChangeBlockType", "450,-50", "");
+            form = Open<FormAddComponent>();
+            Pick(Find<ComboBox>(form, "cbType"), "EQUIPMENT");
+            Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == "Bilge Pump").Selected = true;
+            Click(form, "Change");
+            var tip = ((PolylineCurve)Blocks("Bilge Pump").Single().GetSubObjects()[1].Geometry).ToPolyline()[1];
+            Assert.True(tip.DistanceTo(new Point3d(450 + 4 / Math.Sqrt(2), -50 - 4 / Math.Sqrt(2), 0)) < 1e-9);
         });
 
         [Fact]
@@ -252,6 +279,12 @@ namespace ObvaDex.Tests
             var text = Doc.Objects.OfType<TextObject>().Single();
             Assert.Equal("DN50-SS", text.TextGeometry.Text);
             Assert.Equal("NPID::Bilge::SYMBOLS::TEXT", LayerOf(text));
+
+            // The PipeID text is the picked pipe's label, not that of another pipe on its layer.
+            var second = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,50", "100,50");
+            Run("npidLabelPipes", "");
+            Run("npidAddArrow", "TextType=PipeID", "50,50", "80,50");
+            Assert.Equal(second.Attributes.GetUserString("NPIDLabel"), Doc.Objects.OfType<TextObject>().Last().TextGeometry.Text);
         });
 
         [Fact]
@@ -440,6 +473,26 @@ namespace ObvaDex.Tests
                 Assert.Equal(gate, db.Component.Find(1).Data);
             }
             Assert.Equal(2, Answered);
+
+            // In a new document (as after a new start) the definition is made from the stored
+            // geometry around its base point, so the tank's insertion point is where it is put,
+            // by a change of type or placed, and an update there keeps it so.
+            Doc = RhinoDoc.Create(null);
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "40,0");
+            Run("npidChangeBlockType", "40,0", "");
+            var form = Open<FormAddComponent>();
+            Pick(Find<ComboBox>(form, "cbType"), "EQUIPMENT");
+            Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == "Tank").Selected = true;
+            Click(form, "Change");
+            Assert.Equal(new Point3d(40, 0, 0), Blocks("Tank").Single().InsertionPoint);
+            AnswerMessageBox();
+            Run("npidUpdateComponentGeometry", "40,0");
+            Doc = RhinoDoc.Create(null);
+            Place("EQUIPMENT", "Tank", "0,0");
+            var placed = Blocks("Tank").Single();
+            Assert.Equal(Point3d.Origin, placed.InsertionPoint);
+            Assert.True(placed.Geometry.GetBoundingBox(true).Center.DistanceTo(Point3d.Origin) < 1e-9);
         });
 
         [Fact]
