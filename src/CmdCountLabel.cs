@@ -158,9 +158,6 @@ namespace ObvaDex
                         }
                         else
                         {
-                            // "A-001"  "A"+ 11
-                            int preCount = objCounts.Keys.Where(r => r.StartsWith(type.First().ToString() + sysCode + ";;")).Count();
-                            
                             objCounts.Add(key, new countLabelInfo()
                             {
                                 compID = pidObj.Attributes.GetUserString("NPIDlabel").Split("-".ToArray())[0],
