@@ -42,8 +42,8 @@ namespace ObvaDex
 
                 var get = new GetOption();
                 get.SetCommandPrompt("Select scale");
-                // Accepting nothing (Enter) ends the loop and keeps the last saved scale; any
-                // result other than an option, including cancel, also proceeds.
+                // Accepting nothing (Enter) ends the loop and keeps the last saved scale; Esc
+                // cancels the command.
                 get.AcceptNothing(true);
                 get.AddOptionList("Scale", txtArrowScaleBlockList, txtScaleIndex);
 
@@ -53,6 +53,8 @@ namespace ObvaDex
                     Properties.Settings.Default.addIntsctnScaleIndex = get.Option().CurrentListOptionIndex;
                     Properties.Settings.Default.Save();
                 }
+                else if (res == GetResult.Cancel)
+                    return Result.Cancel;
                 else
                     break;
             }
@@ -138,16 +140,16 @@ namespace ObvaDex
                             comp = Db.Component.Where(r => r.ID == 518).FirstOrDefault();
                         var outDef = csMethods.DeserializeFromBytes(comp.Data) as ValueTuple<GeometryBase[], ObjectAttributes[], Point3d>?;
 
-                        var idxDefJump = doc.InstanceDefinitions.Add(comp.Name, "", Point3d.Origin, outDef.Value.Item1, outDef.Value.Item2);
+                        var idxDefJump = doc.InstanceDefinitions.Add(comp.Name, "", outDef.Value.Item3, outDef.Value.Item1, outDef.Value.Item2);
                         if (idxDefJump == -1) idxDefJump = doc.InstanceDefinitions.Find(comp.Name).Index;
 
                         Guid guidInstanceJump;
 
-                        // Instances are moved so that the stored base point (new definition) or
-                        // insertion point (existing one) sits at the origin, scaled there, and
-                        // then moved to the crossing.
+                        // The definition is made around the stored base point, so a new or a reused
+                        // definition's instance has its insertion point at the origin; it is
+                        // scaled there and then moved to the crossing.
                         guidInstanceJump = doc.Objects.AddInstanceObject(idxDefJump, Transform.PlaneToPlane(Plane.WorldXY, pln));
-                        instancePt = (outDef.Value.Item3);
+                        instancePt = (new ObjRef(guidInstanceJump).Object() as InstanceObject).InsertionPoint;
 
                         doc.Objects.Transform(guidInstanceJump, Transform.Translation(Point3d.Origin - instancePt), true);
                         doc.Objects.Transform(guidInstanceJump, Transform.Scale(Point3d.Origin, Convert.ToDouble(txtArrowScaleBlockList[txtScaleIndex].Replace("x", ""))), true);

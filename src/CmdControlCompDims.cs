@@ -99,14 +99,15 @@ namespace ObvaDex
                     if (connectedObj == null) continue;
 
                     // A match counts when the pipe's NPIDDimension equals the component's value.
-                    // Failing that, the paired unit from dimInchMMpairs is tried.
-                    if (!connectedObj.Attributes.GetUserString("NPIDDimension").Equals(compRObj.Attributes.GetUserString("NPIDDimension")))
+                    // Failing that, the paired unit from dimInchMMpairs is tried. A pipe without a
+                    // dimension is compared as null, not left to throw.
+                    if (!string.Equals(connectedObj.Attributes.GetUserString("NPIDDimension"), compRObj.Attributes.GetUserString("NPIDDimension")))
                     {
                         try
                         {
-                            // A missing pair key or a null user string throws, and the inner catch
-                            // then marks the component as mismatched.
-                            if (!connectedObj.Attributes.GetUserString("NPIDDimension").Equals(csData.dimInchMMpairs[compRObj.Attributes.GetUserString("NPIDDimension")])) dimMismatchObjs.Add(compRObj);
+                            // A missing pair key or a component without a dimension throws, and
+                            // the inner catch then marks the component as mismatched.
+                            if (!string.Equals(connectedObj.Attributes.GetUserString("NPIDDimension"), csData.dimInchMMpairs[compRObj.Attributes.GetUserString("NPIDDimension")])) dimMismatchObjs.Add(compRObj);
                         }
                         catch
                         {

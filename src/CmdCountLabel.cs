@@ -281,7 +281,8 @@ namespace ObvaDex
 
                         // The object gets its label strings only after the database row is saved,
                         // so NPIDlabelID always holds a generated row ID. If saving fails, the
-                        // object is skipped and stays unlabelled, so the next run counts it again.
+                        // object is skipped and stays unlabelled, so the next run counts it again;
+                        // its row is dropped from the context so that later saves go on.
                         // The text placed by setText stays in the document.
                         try
                         {
@@ -290,6 +291,7 @@ namespace ObvaDex
                         }
                         catch (Exception)
                         {
+                            db.Entry(comp).State = System.Data.Entity.EntityState.Detached;
                             continue;
                         }                        
 
@@ -417,7 +419,8 @@ namespace ObvaDex
             {
                 using (pnidEntities db = new pnidEntities())
                 {
-                    syscode = db.pidSystem.FirstOrDefault(r => new int[] { 1, csAppConfig.CompanyID }.Contains(r.CompanyID) & r.Name == sys).Code;
+                    // A system not in the library has no code either.
+                    syscode = db.pidSystem.FirstOrDefault(r => new int[] { 1, csAppConfig.CompanyID }.Contains(r.CompanyID) & r.Name == sys)?.Code;
                     sysCodes.Add(sys, syscode);
                 }
             }

@@ -95,9 +95,9 @@ namespace ObvaDex
                 // sysCode is read but not stored in the entry.
                 string sysCode = r.Attributes.GetUserString("NPIDSysCode");
                 string type = r.Attributes.GetUserString("NPIDType");
-                // tableId is the grouping key; a missing NPIDTableID gives null, and ContainsKey
-                // throws on a null key.
-                string tableId = r.Attributes.GetUserString("NPIDTableID");
+                // tableId is the grouping key; a missing NPIDTableID is the label's group, the
+                // part before "-" that npidCountLabel writes as the table ID.
+                string tableId = r.Attributes.GetUserString("NPIDTableID") ?? r.Attributes.GetUserString("NPIDlabel").Split("-".ToArray())[0];
 
                 // Count BOM parts with table ID, this is the most uniquely defined
                 if (BOMParts.ContainsKey(tableId))

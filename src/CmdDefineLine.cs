@@ -43,6 +43,7 @@ namespace ObvaDex
             // The modal dialog returns its choices through static fields, read right after it
             // closes.
             form.ShowDialog();
+            form.Dispose();
 
             // addClicked must be set by the form only on confirmation; otherwise nothing is
             // changed.

@@ -51,9 +51,14 @@ namespace ObvaDex
             FormSelSystem form = new FormSelSystem();
             form.BringToFront();
             form.ShowDialog();
+            form.Dispose();
 
+            // A cancelled form leaves no placeholder point behind.
             if (!FormSelSystem.addClicked)
+            {
+                doc.Objects.Delete(polyline, true, true);
                 return Rhino.Commands.Result.Cancel;
+            }
 
 
             // Loop to add points
@@ -96,8 +101,8 @@ namespace ObvaDex
                 {
                     pointList.RemoveAt(pointList.Count - 1);
                     pointList.RemoveAt(pointList.Count - 1);
-                    // Undo with fewer than two points leaves the list empty and Last() throws.
-                    lastPoint = pointList.Last();
+                    // Undoing the first segment empties the list: the next line starts anew.
+                    lastPoint = pointList.Count > 0 ? pointList.Last() : Point3d.Unset;
                 }
 
                 // Finally add or update polyline
@@ -133,9 +138,11 @@ namespace ObvaDex
                 }
             }
 
-            // Final label
+            // Final label; with fewer than two points no pipe is left, nor the placeholder.
             if (pointList.Count >= 2)
-                labelPipe(dim);
+                labelPipe(dim, polyline);
+            else
+                doc.Objects.Delete(polyline, true, true);
 
             // Return Rhino command.
             return Result.Success;
@@ -145,7 +152,7 @@ namespace ObvaDex
         //=========================================================================================
         // All-hands functions
         //=========================================================================================
-        private void labelPipe(string dim)
+        private void labelPipe(string dim, RhinoObject pipeObj)
         {
             using (pnidEntities entity = new pnidEntities())
             {
@@ -168,9 +175,13 @@ namespace ObvaDex
                 // New label is staring from
                 var label = (maxIndex + 1).ToString() + "-" + dim;
 
-                // Insert label to database
-                entity.pipeLine.Add(new pipeLine { Label = label, SystemID = FormSelSystem.selSysID, ProjectID = projId, DimensionID = FormSelSystem.selDimID, MaterialID = FormSelSystem.selMaterialID });
+                // Insert label to database; the pipe carries its label and row ID, so
+                // npidLabelPipes does not label it again.
+                var newPipe = entity.pipeLine.Add(new pipeLine { Label = label, SystemID = FormSelSystem.selSysID, ProjectID = projId, DimensionID = FormSelSystem.selDimID, MaterialID = FormSelSystem.selMaterialID });
                 entity.SaveChanges();
+                pipeObj.Attributes.SetUserString("NPIDLabel", label);
+                pipeObj.Attributes.SetUserString("NPIDPipeID", newPipe.ID.ToString());
+                pipeObj.CommitChanges();
                 csLogger.log("Pipe labeled successfully");
             }
         }

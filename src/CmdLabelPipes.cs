@@ -111,9 +111,10 @@ namespace ObvaDex
                 pidDimension firstDim;
                 using (pnidEntities entity = new pnidEntities())
                 {
-                    // The first dimension name contained in the layer name wins, so a short name
-                    // can match a longer one, e.g. "15" inside "150".
-                    firstDim = entity.pidDimension.FirstOrDefault(r => dimStr.Contains(r.Name));
+                    // The dimension is the layer name's part before "-", as the pipe commands
+                    // name it, so "DN15" is not taken for "DN150-SS".
+                    string dimName = csMethods.getDimensionFromLayer(dimStr);
+                    firstDim = entity.pidDimension.FirstOrDefault(r => r.Name == dimName);
                 }
 
                 if (firstDim == null)
@@ -125,13 +126,20 @@ namespace ObvaDex
                 }
                 int defaultDimID = firstDim.ID;
 
-                string sysStr = dimPathArr[2];
-                int defaultSysID;
+                // A layer path too short for a system level, or a system not in the library,
+                // skips the pipe as a dimension not found does.
+                string sysStr = pathCount > 2 ? dimPathArr[2] : "";
+                pidSystem firstSys;
                 using (pnidEntities entity = new pnidEntities())
                 {
-                    // FirstOrDefault().ID throws if no system has this name.
-                    defaultSysID = (from r in entity.pidSystem where r.Name == sysStr select r).FirstOrDefault().ID;
+                    firstSys = (from r in entity.pidSystem where r.Name == sysStr select r).FirstOrDefault();
                 }
+                if (firstSys == null)
+                {
+                    csLogger.log("Failed to find system for '" + sysStr + "'");
+                    continue;
+                }
+                int defaultSysID = firstSys.ID;
                 // Label pipe name
                 label = labelId.ToString() + "-" + dimStr;
 

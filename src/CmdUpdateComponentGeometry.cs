@@ -53,7 +53,8 @@ namespace ObvaDex
             {
                 Component comp = gDB.Component.Where(r => r.ID == compID).FirstOrDefault();
 
-                if (comp.showTo != csAppConfig.CompanyID)
+                // A component no longer in the library is not this company's to update.
+                if (comp?.showTo != csAppConfig.CompanyID)
                 {
                     csLogger.msgBox("You don't have access to update this geometry!");
                     return Rhino.Commands.Result.Failure;
