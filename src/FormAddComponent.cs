@@ -176,8 +176,9 @@ namespace ObvaDex
 			}
 
 			// This check also runs in change mode, where the scale box is hidden. There it passes
-			// only if the box still holds text restored from settings.
-			if (String.IsNullOrWhiteSpace(cbScale.Text))
+			// only if the box still holds text restored from settings. A typed scale must be a
+			// number.
+			if (String.IsNullOrWhiteSpace(cbScale.Text) || !double.TryParse(cbScale.Text, out _))
 			{
 				csLogger.msgBox("Please select a scale!");
 				return;
@@ -258,7 +259,8 @@ namespace ObvaDex
 							obj2.Attributes.SetUserString("NPIDDimension", "-");
 							obj2.Attributes.SetUserString("NPIDSystem", "-");
 							obj2.CommitChanges();
-							if (gp.PointOnObject() != null)
+							// Only a point on a curve takes a pipe; on other objects it is placed as off a pipe.
+							if (gp.PointOnObject()?.Curve() != null)
 							{
 								var crv = gp.PointOnObject().Curve();
 								crv.ClosestPoint(pt, out double outParam);
@@ -292,7 +294,7 @@ namespace ObvaDex
 
 							obj2 = new ObjRef(id2).Object();
 							obj2.Attributes.SetUserString("NPIDType", comp.Type);
-							obj2.Attributes.SetUserString("NPIDScale", cbScale.Text);
+							obj2.Attributes.SetUserString("NPIDScale", Convert.ToDouble(cbScale.Text).ToString(System.Globalization.CultureInfo.InvariantCulture));
 							obj2.Attributes.SetUserString("NPIDCertified", "Not Certified");
 							obj2.CommitChanges();
 							// Objects of type SYMBOLS are never marked as blocks and get no
@@ -368,18 +370,20 @@ namespace ObvaDex
 					var pipeGuidStr = obj.Attributes.GetUserString("NPIDOnPipeGuid");
 					var scale = obj.Attributes.GetUserString("NPIDScale");
 					var objCenterPt = obj.Geometry.GetBoundingBox(true).Center;
-					// This throws if the object has no valid pipe GUID string. A GUID that no
-					// longer resolves is looked up again by the closest pipe.
-					var pipeGuid = new ObjRef(new Guid(pipeGuidStr)).Object();
-					if (pipeGuid == null)
+					// A GUID that no longer resolves is looked up again by the closest pipe. An
+					// object placed off a pipe (no GUID), or with no curve left to take, is
+					// replaced where it stands, unturned.
+					var pipeGuid = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
+					if (pipeGuid == null && pipeGuidStr != null)
 					{
 						pipeGuidStr = csMethods.UpdatePipeGuidWithClosest(obj, doc);
-						pipeGuid = new ObjRef(new Guid(pipeGuidStr)).Object();
+						pipeGuid = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
 					}
 
-					var crv = pipeGuid.Geometry as Curve;
-					crv.ClosestPoint(objCenterPt, out double outParam);
-					var pt = crv.PointAt(outParam);
+					var crv = pipeGuid?.Geometry as Curve;
+					double outParam = 0;
+					crv?.ClosestPoint(objCenterPt, out outParam);
+					var pt = crv?.PointAt(outParam) ?? (obj as InstanceObject).InsertionPoint;
 
 					// The old object is deleted before the new one is added. A failure after this
 					// point leaves the object removed.
@@ -389,6 +393,11 @@ namespace ObvaDex
 					var comp = ctx.Component.Where(r => r.ID == ID).FirstOrDefault();
 
 					var geoAttrs = csMethods.DeserializeFromBytes(comp.Data) as (GeometryBase[], ObjectAttributes[], Point3d)?;
+					// Hatches and curves are set as in placement.
+					FixHatches(ref geoAttrs);
+					for (var i = 0; i < geoAttrs.Value.Item1.Count(); i++)
+						if (geoAttrs.Value.Item1[i] is Curve)
+							geoAttrs.Value.Item2[i].DisplayOrder = 3;
 					var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
 					if (blockIndex2 == -1)
 						blockIndex2 = doc.InstanceDefinitions.Find(comp.Name).Index;
@@ -396,9 +405,9 @@ namespace ObvaDex
 					var id2 = doc.Objects.AddInstanceObject(blockIndex2, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
 					var obj2 = new ObjRef(id2).Object();
 					// Reuses the scale stored on the old object, not the value in the dialog.
-					doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(scale)), true);
+					doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(scale, System.Globalization.CultureInfo.InvariantCulture)), true);
 					doc.Objects.Transform(id2, Transform.Translation(pt - Point3d.Origin), true);
-					var tan = crv.TangentAt(outParam);
+					var tan = crv?.TangentAt(outParam) ?? Vector3d.XAxis;
 					var angle = Math.Atan2(tan.Y, tan.X);
 					doc.Objects.Transform(id2, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
 
@@ -429,6 +438,8 @@ namespace ObvaDex
 
 		private void tbSearch_TextChanged(object sender, EventArgs e)
 		{
+			// A type typed into the combo is loaded here, as no selection change loaded it.
+			updateCache();
 			loadComponents(tbSearch.Text);
 		}
 		#endregion

@@ -592,35 +592,35 @@ namespace ObvaDex
                         txtScale = headerIDScale;
                     break;
                 case "DESCRIPTION":
-                    if (headerIDScale != 0)
+                    if (headerDESCRIPTIONScale != 0)
                         txtScale = headerDESCRIPTIONScale;
                     break;
                 case "QTY":
-                    if (headerIDScale != 0)
+                    if (headerQTYScale != 0)
                         txtScale = headerQTYScale;
                     break;
                 case "DIMENSION":
-                    if (headerIDScale != 0)
+                    if (headerDIMENSIONScale != 0)
                         txtScale = headerDIMENSIONScale;
                     break;
                 case "CONNECTION":
-                    if (headerIDScale != 0)
+                    if (headerCONNECTIONScale != 0)
                         txtScale = headerCONNECTIONScale;
                     break;
                 case "MATERIAL":
-                    if (headerIDScale != 0)
+                    if (headerMATERIALScale != 0)
                         txtScale = headerMATERIALScale;
                     break;
                 case "BRAND":
-                    if (headerIDScale != 0)
+                    if (headerBRANDcale != 0)
                         txtScale = headerBRANDcale;
                     break;
                 case "MODEL":
-                    if (headerIDScale != 0)
+                    if (headerMODELScale != 0)
                         txtScale = headerMODELScale;
                     break;
                 case "NOTES":
-                    if (headerIDScale != 0)
+                    if (headerNOTESScale != 0)
                         txtScale = headerNOTESScale;
                     break;
                 default:

@@ -465,6 +465,8 @@ namespace ObvaDex
         }
         private void activateListeners()
         {
+            // Each handler is attached once, even when an inner call has attached it already.
+            disableListeners();
             cbScale.TextChanged += btnApply_Click;
 
             cbSystem.TextChanged += btnApply_Click;
@@ -574,18 +576,29 @@ namespace ObvaDex
                     if (cbSystem.Text != "varies")
                     {
                         obj.Attributes.SetUserString("NPIDSystem", cbSystem.Text);
-                        // These IDs are taken from the bound record. A typed name not in the list
-                        // has no SelectedValue. Material and connection type swallow that failure
-                        // and keep only the name, brand stores "0", and system and dimension fail
-                        // into the outer catch, which stops the remaining objects from being
-                        // written.
-                        obj.Attributes.SetUserString("NPIDSysCode", cbSystem.SelectedValue.ToString());
-                        obj.Attributes.SetUserString("NPIDSysID", sysIDs[cbSystem.Text].ToString());
+                        // These IDs are taken from the bound record. A typed name not in the list,
+                        // or the "-" of no system, has no SelectedValue. System, dimension,
+                        // material and connection type swallow that failure and keep only the
+                        // name; brand stores "0".
+                        try
+                        {
+                            obj.Attributes.SetUserString("NPIDSysCode", cbSystem.SelectedValue.ToString());
+                            obj.Attributes.SetUserString("NPIDSysID", sysIDs[cbSystem.Text].ToString());
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                     if (cbDimension.Text != "varies")
                     {
                         obj.Attributes.SetUserString("NPIDDimension", cbDimension.Text);
-                        obj.Attributes.SetUserString("NPIDDimensionID", cbDimension.SelectedValue.ToString());
+                        try
+                        {
+                            obj.Attributes.SetUserString("NPIDDimensionID", cbDimension.SelectedValue.ToString());
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
 
                     if (cbMaterial.Text != "varies")
@@ -653,15 +666,21 @@ namespace ObvaDex
             FormAddComponent frm = new FormAddComponent(true, filteredObjs);
             frm.BringToFront();
             frm.ShowDialog();
+            frm.Dispose();
             selObjs = FormAddComponent.changedObjs;
             compNames = selObjs.Select(r => (r as InstanceObject).InstanceDefinition.Name).Distinct().ToArray();
-            ucBlockInfo_Load(null, null);
+            updateData();
         }
 
         private void btnBringCache_Click(object sender, EventArgs e)
         {
             // The cache is keyed by component, brand and model, so all three must be the same
             // across the selection. The key is then read from the first object.
+            if (filteredObjs.Count == 0)
+            {
+                csLogger.log("Please select PID component!");
+                return;
+            }
             if (cbCompNames.Text == "Varies")
             {
                 csLogger.log("Selected component types should be same!");
