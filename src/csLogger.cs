@@ -13,10 +13,11 @@ namespace ObvaDex
 
         internal static void msgBox(string msg)
         {
-            System.Windows.Forms.MessageBox.Show(
-                new System.Windows.Forms.Form() { TopMost = true, StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen },
-                msg,
-                "ObvaDex");
+            using (var owner = new System.Windows.Forms.Form() { TopMost = true, StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen })
+                System.Windows.Forms.MessageBox.Show(
+                    owner,
+                    msg,
+                    "ObvaDex");
         }
     }
 }

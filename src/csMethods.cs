@@ -94,7 +94,8 @@ namespace ObvaDex
                 listCrvDist.Add((pipe, closestDist));
             }
 
-            var res = listCrvDist.OrderBy(r => r.Item2).First().Item1.Id.ToString();
+            // With no curve in the document there is no pipe: null.
+            var res = listCrvDist.OrderBy(r => r.Item2).FirstOrDefault().Item1?.Id.ToString();
             selObj.Attributes.SetUserString("NPIDOnPipeGuid", res);
             return res;
 

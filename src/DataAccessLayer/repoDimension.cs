@@ -37,12 +37,13 @@ namespace ObvaDex.DataAccessLayer
 
                 cleanList.AddRange
                 (
-                    dimList_numeric.Where(r => r.Name.Contains("\"")).OrderBy(r => Double.Parse(r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""))).ToList()
+                    // Inch sizes by value, "1 1/2\"" as 1.5; a reducer such as 1\"x3/4\" by its first size.
+                    dimList_numeric.Except(cleanList).Where(r => r.Name.Contains("\"")).OrderBy(r => r.Name.Split('x')[0].Replace("\"", "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Sum(p => p.Split('/').Select(Double.Parse).Aggregate((a, b) => a / b))).ToList()
                 );
 
                 cleanList.AddRange
                 (
-                    dimList_numeric.Where(r => r.Name.Contains("x")).OrderBy(r => Double.Parse(r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""))).ToList()
+                    dimList_numeric.Except(cleanList).Where(r => r.Name.Contains("x")).OrderBy(r => Double.Parse(r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""))).ToList()
                 );
 
                 // Numeric names that fit none of the groups above; Except relies on reference

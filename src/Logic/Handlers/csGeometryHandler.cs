@@ -21,7 +21,8 @@ namespace ObvaDex.Logic.Handlers
             if (pipeGuid == null) return true;
 
             var currentScale        = getScale(obj);
-            var newScale            = Convert.ToDouble(newScaleText);
+            // The scale is read and written in the invariant culture, as getScale reads it back.
+            var newScale            = Convert.ToDouble(newScaleText, System.Globalization.CultureInfo.InvariantCulture);
             // This is a relative factor: going from 2 to 3 scales by 1.5.
             var differanceInScale   = newScale / currentScale;
 
@@ -36,7 +37,7 @@ namespace ObvaDex.Logic.Handlers
             objID = doc.Objects.Transform(objID, Transform.Scale(ptOnPipe, differanceInScale), true);
 
 
-            obj.Attributes.SetUserString("NPIDScale", newScale.ToString());
+            obj.Attributes.SetUserString("NPIDScale", newScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
             obj.CommitChanges();
 
 
@@ -44,7 +45,7 @@ namespace ObvaDex.Logic.Handlers
             // resulting object.
             var newItem = new ObjRef(objID).Object();
 
-            newItem.Attributes.SetUserString("NPIDScale", newScale.ToString());
+            newItem.Attributes.SetUserString("NPIDScale", newScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
             newItem.CommitChanges();
 
             return true;
