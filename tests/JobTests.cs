@@ -74,6 +74,22 @@ namespace ObvaDex.Tests
             Assert.Equal("", Find<ComboBox>(panel, "cbSystem").Text);
             Find<ComboBox>(panel, "cbNotes").Text = "released";
             Assert.All(valves, v => Assert.Equal("Bilge", v.Attributes.GetUserString("NPIDSystem")));
+
+            // A valve off every pipe (no system) takes an edit too.
+            Place("VALVE", "Gate Valve", "50,50");
+            var loose = Blocks("Gate Valve")[2];
+            Doc.Objects.Select(loose.Id, true, true);
+            Find<ComboBox>(panel, "cbNotes").Text = "loose";
+            Assert.Equal("loose", loose.Attributes.GetUserString("NPIDNote"));
+
+            // Narrowing to one type and selecting again writes nothing onto the valves.
+            Run("SelNone");
+            Place("VALVE", "Ball Valve", "80,0");
+            Run("SelAll");
+            Pick(Find<ComboBox>(panel, "cbCompNames"), "Ball Valve");
+            Run("SelNone");
+            Run("SelAll");
+            Assert.Null(valves[0].Attributes.GetUserString("NPIDBrand"));
         });
 
         [Fact]
@@ -130,6 +146,7 @@ namespace ObvaDex.Tests
             Assert.Equal("2", ball.Attributes.GetUserString("NPIDComponentID"));
             Assert.Equal("4", ball.Attributes.GetUserString("NPIDDimensionID"));
             Assert.Equal("1", ball.Attributes.GetUserString("NPIDSysID"));
+            Assert.All(ball.GetSubObjects().Where(o => o.Geometry is Curve), o => Assert.Equal(3, o.Attributes.DisplayOrder));
 
             // On a pipe that runs downward the new component turns down with it: the pump's
             // triangle points along the pipe.
@@ -142,6 +159,21 @@ namespace ObvaDex.Tests
             Click(form, "Change");
             var tip = ((PolylineCurve)Blocks("Bilge Pump").Single().GetSubObjects()[1].Geometry).ToPolyline()[1];
             Assert.True(tip.DistanceTo(new Point3d(450 + 4 / Math.Sqrt(2), -50 - 4 / Math.Sqrt(2), 0)) < 1e-9);
+
+            // A valve off every pipe, and one whose pipe is gone with no curve left, are changed
+            // where they stand.
+            Doc = RhinoDoc.Create(null);
+            var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Gate Valve", "40,0", "200,200");
+            Doc.Objects.Delete(pipe, true, true);
+            foreach (var at in new[] { "40,0", "200,200" })
+            {
+                Run("npidChangeBlockType", at, "");
+                form = Open<FormAddComponent>();
+                Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Single(i => i.Text == "Ball Valve").Selected = true;
+                Click(form, "Change");
+            }
+            Assert.Equal(new[] { new Point3d(40, 0, 0), new Point3d(200, 200, 0) }, Blocks("Ball Valve").Select(b => b.InsertionPoint));
         });
 
         [Fact]
@@ -231,8 +263,9 @@ namespace ObvaDex.Tests
             Assert.Equal("1", pipe.Attributes.GetUserString("NPIDSystemID"));
             Assert.Equal("SS", pipe.Attributes.GetUserString("NPIDMaterialCode"));
             Assert.Equal("B", pipe.Attributes.GetUserString("NPIDSysCode"));
+            Assert.Equal("1-DN50", pipe.Attributes.GetUserString("NPIDLabel"));
             using (var db = new pnidEntities())
-                Assert.Equal("1-DN50", db.pipeLine.Single(r => r.ProjectID == 1).Label);
+                Assert.Equal(pipe.Attributes.GetUserString("NPIDPipeID"), db.pipeLine.Single(r => r.ProjectID == 1 && r.Label == "1-DN50").ID.ToString());
 
             Run("List");
             Assert.Contains("layer=NPID::Bilge::PIPE::DN50-SS", Output.ToString());
@@ -260,22 +293,40 @@ namespace ObvaDex.Tests
         [Fact]
         public void Job12_PipesAreLabelled() => Job(() =>
         {
-            Properties.Settings.Default.projectId = 1;
+            // Drawn with no project selected, the pipe is not labelled yet.
             var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,0", "100,0", "100,100");
+            Properties.Settings.Default.projectId = 1;
             Run("npidLabelPipes", "Scale=x10", "");
 
-            Assert.Equal("2-DN50-SS", pipe.Attributes.GetUserString("NPIDLabel"));
+            Assert.Equal("1-DN50-SS", pipe.Attributes.GetUserString("NPIDLabel"));
             using (var db = new pnidEntities())
-                Assert.Equal(pipe.Attributes.GetUserString("NPIDPipeID"), db.pipeLine.Single(r => r.Label == "2-DN50-SS").ID.ToString());
+                Assert.Equal(pipe.Attributes.GetUserString("NPIDPipeID"), db.pipeLine.Single(r => r.Label == "1-DN50-SS").ID.ToString());
             var arrow = Blocks("FLOW").Single().Geometry.GetBoundingBox(true).Center;
             Assert.True(arrow.DistanceTo(new Point3d(100, 50, 0)) < 0.01);
-            Assert.Contains("2-DN50-SS", Texts());
+            Assert.Contains("1-DN50-SS", Texts());
 
-            // Past 9 each pipe takes the next number, not the one after "9" in text order.
-            for (var y = 20; y <= 180; y += 20) DrawPipe("Bilge", "DN50", "Stainless Steel", "0," + y, "50," + y);
+            // Past 9 each pipe takes the next number, not the one after "9" in text order; pipes
+            // drawn with a project are labelled already and not again.
+            for (var y = 20; y <= 200; y += 20) DrawPipe("Bilge", "DN50", "Stainless Steel", "0," + y, "50," + y);
+            Run("Polyline", "0,300", "50,300", "");
+            WithSystem("npidDefineLine", "Bilge", "DN50", "Stainless Steel", "25,300", "");
             Run("npidLabelPipes", "");
             using (var db = new pnidEntities())
-                Assert.Equal(Enumerable.Range(1, 20).Select(n => n.ToString()), db.pipeLine.OrderBy(r => r.ID).AsEnumerable().Select(r => r.Label.Split('-')[0]));
+                Assert.Equal(Enumerable.Range(1, 12).Select(n => n.ToString()), db.pipeLine.OrderBy(r => r.ID).AsEnumerable().Select(r => r.Label.Split('-')[0]));
+
+            // A pipe on a layer of no library system, or of a larger size that holds a smaller
+            // one's name, is not taken for another.
+            Run("Polyline", "0,400", "50,400", "");
+            WithSystem("npidDefineLine", "Grey Water", "DN15", "PVC", "25,400", "");
+            var greyPipe = Doc.Objects.Last();
+            using (var db = new pnidEntities()) { db.pidDimension.Add(new pidDimension { Name = "DN150" }); db.SaveChanges(); }
+            Run("Polyline", "0,500", "50,500", "");
+            WithSystem("npidDefineLine", "Fuel", "DN150", "PVC", "25,500", "");
+            using (var db = new pnidEntities()) { db.pidSystem.Single(r => r.Name == "Grey Water").Name = "Black Water"; db.SaveChanges(); }
+            Run("npidLabelPipes", "");
+            using (var db = new pnidEntities())
+                Assert.Equal("DN150", db.pidDimension.Find(db.pipeLine.Single(r => r.Label.EndsWith("-DN150-PVC")).DimensionID).Name);
+            Assert.Null(greyPipe.Attributes.GetUserString("NPIDLabel"));
         });
 
         [Fact]
@@ -422,6 +473,8 @@ namespace ObvaDex.Tests
             DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
             Place("VALVE", "Gate Valve", "20,0", "40,0");
             Run("npidCountLabel", "");
+            // A label without its table ID is counted in its label's group.
+            Blocks("Gate Valve")[1].Attributes.DeleteUserString("NPIDTableID");
 
             Run("npidCreateBOM");
             var form = Open<FormCreateBOM>();

@@ -20,7 +20,7 @@ namespace ObvaDex.Tests
         public void Library_ListsInItsOrderWhatThisCompanySees() => Job(() =>
         {
             var names = ((List<pidDimension>)repoDimension.GetRecords()).Select(d => d.Name);
-            Assert.Equal(new[] { "DN15", "DN25", "DN40", "DN50", "DN100", "Ø12", "Ø22", "1\"", "2\"", "1/2\"", "1 1/2\"", "2x3", "300", "Special" }, names);
+            Assert.Equal(new[] { "DN15", "DN25", "DN40", "DN50", "DN100", "Ø12", "Ø22", "1/2\"", "1\"", "1 1/2\"", "2\"", "2x3", "300", "Special" }, names);
             Assert.Equal(new[] { "Bilge", "Fresh Water", "Fuel", "Grey Water", "Sea Water" }, repoPipeSystem.GetRecords().Select(r => r.Name));
 
             // Components of other companies are not offered.
@@ -28,6 +28,46 @@ namespace ObvaDex.Tests
             var form = Open<FormAddComponent>();
             Assert.Equal(new[] { "EQUIPMENT", "FITTING", "HOSE", "SYMBOLS", "VALVE" }, Find<ComboBox>(form, "cbType").Items.Cast<string>().OrderBy(t => t));
             Assert.Equal(new[] { "Ball Valve", "Gate Valve" }, Find<ListView>(form, "lvComponent").Items.Cast<ListViewItem>().Select(i => i.Text));
+
+            // A type typed into the combo, then a search: the type's components (none here).
+            Find<ComboBox>(form, "cbType").Text = "VALV";
+            Find<TextBox>(form, "tbSearch").Text = "Gate";
+            Assert.Empty(Find<ListView>(form, "lvComponent").Items);
+        });
+
+        [Fact]
+        public void DrawPipe_CancelAndUndoLeaveNoStrayObject() => Job(() =>
+        {
+            WhenShown<FormSelSystem>(f => f.Close());
+            Run("npidDrawPipe");
+            Assert.Empty(Doc.Objects);
+
+            // A zero-length first segment is undone; the pipe starts at the next line.
+            var pipe = DrawPipe("Bilge", "DN50", "Stainless Steel", "0,0", "0,0", "10,0", "50,0");
+            Assert.Equal(new Point3d(10, 0, 0), ((Curve)pipe.Geometry).PointAtStart);
+            WithSystem("npidDrawPipe", "Bilge", "DN50", "Stainless Steel", "Esc");
+            Assert.Single(Doc.Objects);
+        });
+
+        [Fact]
+        public void CountLabel_GoesOnPastARefusedRowAndAnUnknownSystem() => Job(() =>
+        {
+            Properties.Settings.Default.projectId = 1;
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            Place("VALVE", "Ball Valve", "20,0");
+            Place("VALVE", "Gate Valve", "40,0", "60,0");
+            // The database refuses a row for a component it does not hold.
+            using (var db = new pnidEntities())
+                db.Database.ExecuteSqlCommand("CREATE TRIGGER refuse BEFORE INSERT ON projectComponent WHEN NEW.ComponentID = 999 BEGIN SELECT RAISE(ABORT, 'no such component'); END");
+            var ball = Blocks("Ball Valve")[0];
+            ball.Attributes.SetUserString("NPIDComponentID", "999");
+            var gates = Blocks("Gate Valve");
+            gates[1].Attributes.SetUserString("NPIDSystem", "Ballast");
+            gates[1].Attributes.SetUserString("NPIDSysCode", "-");
+            Run("npidCountLabel", "");
+
+            Assert.Null(ball.Attributes.GetUserString("NPIDlabel"));
+            Assert.Equal(new[] { "VB12-1", "V11-1" }, gates.Select(g => g.Attributes.GetUserString("NPIDlabel")));
         });
 
         [Fact]
@@ -122,6 +162,19 @@ namespace ObvaDex.Tests
             Assert.Equal(2, Blocks("JUMP").Length);
             var jumps = Blocks("JUMP");
             Assert.Equal(5, Size(jumps[0]).Item1 / Size(jumps[1]).Item1, 6);
+
+            // A symbol stored around another base point: each crossing's JUMP, new definition or
+            // reused, sits on its crossing.
+            using (var db = new pnidEntities()) { db.Component.Find(523).Data = csMethods.Serialize(jumps[1]); db.SaveChanges(); }
+            Doc = RhinoDoc.Create(null);
+            DrawPipe("Bilge", "DN50", "Stainless Steel", OnPipe);
+            DrawPipe("Fuel", "DN25", "PVC", "20,-50", "20,50");
+            DrawPipe("Fuel", "DN25", "PVC", "70,-50", "70,50");
+            Run("npidAddIntersectionBlocks", "");
+            Assert.Equal(new[] { new Point3d(20, 0, 0), new Point3d(70, 0, 0) }, Blocks("JUMP").Select(b => b.InsertionPoint).OrderBy(p => p.X));
+            var offsets = Blocks("JUMP").Select(b => b.Geometry.GetBoundingBox(true).Center - b.InsertionPoint).ToArray();
+            Assert.Equal(offsets[0].X, offsets[1].X, 9);
+            Assert.Equal(offsets[0].Y, offsets[1].Y, 9);
         });
 
         [Fact]
@@ -133,10 +186,16 @@ namespace ObvaDex.Tests
             valves[0].Attributes.SetUserString("NPIDDimension", "1 1/2\"");
             valves[1].Attributes.SetUserString("NPIDDimension", "2\"");
             valves[2].Attributes.SetUserString("NPIDDimension", "Special");
+            // A pipe without a dimension: its valve is mismatched, the check goes on.
+            var bare = DrawPipe("Bilge", "DN40", "Stainless Steel", "0,50", "100,50");
+            Place("VALVE", "Gate Valve", "20,50");
+            bare.Attributes.DeleteUserString("NPIDDimension");
+            AnswerMessageBox();
 
             var (comps, pipes) = CmdControlCompDims.getPIDCompsLines(Doc);
             var wrong = CmdControlCompDims.getDimMismatchObjs(Doc, comps, pipes);
-            Assert.Equal(new[] { valves[1].Id, valves[2].Id }, wrong.Select(o => o.Id));
+            Assert.Equal(new[] { valves[1].Id, valves[2].Id, Blocks("Gate Valve")[3].Id }, wrong.Select(o => o.Id));
+            Assert.Equal(0, Answered);
         });
 
         [Fact]
@@ -169,6 +228,7 @@ namespace ObvaDex.Tests
             Find<ComboBox>(panel, "cbModel").Text = "X1";
             Pick(Find<ComboBox>(panel, "cbConnType"), "Welded");
             Run("SelNone");
+            Click(panel, "Bring From Cache");
             Run("npidCountLabel", "");
 
             // A new valve of that brand and model takes the connection from the cache.
@@ -213,6 +273,19 @@ namespace ObvaDex.Tests
             Assert.Equal(new Point3d(50, 0, 0), valve.InsertionPoint);
 
             Assert.False(csGeometryHandler.ApplyScale(valve, " "));
+
+            // A decimal comma culture reads and writes the scale as any other.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(csGeometryHandler.ApplyScale(valve, "1.5"));
+                Assert.Equal(1.5 * one, width(), 6);
+                Assert.True(csGeometryHandler.ApplyScale(valve, "3"));
+                Assert.Equal(3 * one, width(), 6);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
             valve.Attributes.DeleteUserString("NPIDOnPipeGuid");
             Assert.True(csGeometryHandler.ApplyScale(valve, "1"));
             Assert.Equal(3 * one, width(), 6);
@@ -294,8 +367,12 @@ namespace ObvaDex.Tests
             Find<ComboBox>(form, "cbScale").Text = "";
             AnswerMessageBox();
             Click(form, "Add");
+            Find<ComboBox>(form, "cbScale").Text = "big";
+            AnswerMessageBox();
+            RhinoApp.TypeLine("0,0");
+            Click(form, "Add");
             Assert.Empty(Doc.Objects);
-            Assert.Equal(2, Answered);
+            Assert.Equal(3, Answered);
         });
 
         [Fact]
@@ -308,7 +385,12 @@ namespace ObvaDex.Tests
             Run("npidMatchProperties", "0,0");
             AnswerMessageBox();
             Run("npidUpdateComponentGeometry", "0,0");
-            Assert.Equal(3, Answered);
+            // A component no longer in the library is refused too.
+            Place("VALVE", "Gate Valve", "50,50");
+            Blocks("Gate Valve")[0].Attributes.SetUserString("NPIDComponentID", "999");
+            AnswerMessageBox();
+            Run("npidUpdateComponentGeometry", "50,50");
+            Assert.Equal(4, Answered);
         });
     }
 }
