@@ -254,8 +254,8 @@ namespace ObvaDex
 
 							doc.Objects.Transform(id2, Transform.Translation(pt - Point3d.Origin), true);
 							obj2 = new ObjRef(id2).Object();
-							// The "-" placeholders stay only when the point is not on an object,
-							// or when no object on that layer carries a dimension.
+							// The "-" placeholders stay only when the point is not on a curve,
+							// or when the picked curve carries no dimension.
 							obj2.Attributes.SetUserString("NPIDDimension", "-");
 							obj2.Attributes.SetUserString("NPIDSystem", "-");
 							obj2.CommitChanges();
