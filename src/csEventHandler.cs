@@ -136,8 +136,7 @@ namespace ObvaDex
             Type ucBlockInfoType = typeof(ucBlockInfo);
 
             Guid[] panelIds = Rhino.UI.Panels.GetOpenPanelIds();
-            var componetPanelID = new Guid("7371C8A9-1582-4E2D-BD8D-86C92D2C911F");
-            if (!panelIds.Contains(componetPanelID))
+            if (!panelIds.Contains(ucBlockInfo.PanelId))
             {
                 Rhino.UI.Panels.RegisterPanel(ObvaDexPlugIn.Instance, ucBlockInfoType, "ObvaDex", Properties.Resources.ico_PID);
 
@@ -153,7 +152,7 @@ namespace ObvaDex
 
             List<string> compNames = compObjs.Select(r => ((InstanceObject)r).InstanceDefinition.Name).Distinct().ToList();
 
-            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(componetPanelID) as ucBlockInfo;
+            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(ucBlockInfo.PanelId) as ucBlockInfo;
             ucBlockInfo.selObjs = compObjs;
             ucBlockInfo.compNames = compNames.ToArray();
             ucBlockInfo.label = "testLabel";
@@ -219,7 +218,7 @@ namespace ObvaDex
             if (ucBlockInfo.selObjs.Count == compObjs.Count) return;
 
 
-            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(new Guid("7371C8A9-1582-4E2D-BD8D-86C92D2C911F")) as ucBlockInfo;
+            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(ucBlockInfo.PanelId) as ucBlockInfo;
             if (compObjs.Count == 0)
             {
                 if (icPanel != null)
@@ -232,8 +231,7 @@ namespace ObvaDex
             Type ucBlockInfoType = typeof(ucBlockInfo);
 
             Guid[] panelIds = Rhino.UI.Panels.GetOpenPanelIds();
-            var componetPanelID = new Guid("7371C8A9-1582-4E2D-BD8D-86C92D2C911F");
-            if (!panelIds.Contains(componetPanelID))
+            if (!panelIds.Contains(ucBlockInfo.PanelId))
             {
                 Rhino.UI.Panels.RegisterPanel(ObvaDexPlugIn.Instance, ucBlockInfoType, "ObvaDex", Properties.Resources.ico_PID);
 
@@ -262,7 +260,7 @@ namespace ObvaDex
 
         internal static void onDeselectAllObjects(object sender, RhinoDeselectAllObjectsEventArgs e)
         {
-            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(new Guid("7371C8A9-1582-4E2D-BD8D-86C92D2C911F")) as ucBlockInfo;
+            ucBlockInfo icPanel = Rhino.UI.Panels.GetPanel(ucBlockInfo.PanelId) as ucBlockInfo;
             if (icPanel != null)
                 icPanel.CompsReleased();
         }
