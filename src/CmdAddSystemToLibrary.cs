@@ -32,9 +32,9 @@ namespace ObvaDex
         /// </summary>
         protected override Result RunCommand(RhinoDoc doc, RunMode mode)
         {
-            var test = new FormAddSystemToLibrary();
-            test.BringToFront();
-            test.Show();
+            var form = new FormAddSystemToLibrary();
+            form.BringToFront();
+            form.Show();
 
             return Rhino.Commands.Result.Success;
         }

@@ -43,10 +43,10 @@ namespace ObvaDex
 
             // The true argument, along with the selected objects, opens the form to work on the
             // existing blocks rather than create new ones.
-            FormAddComponent test = new FormAddComponent(true, objectRef.Select(r => r.Object()).ToList());
+            FormAddComponent form = new FormAddComponent(true, objectRef.Select(r => r.Object()).ToList());
 
-            test.BringToFront();
-            test.Show();
+            form.BringToFront();
+            form.Show();
 
             return Rhino.Commands.Result.Success;
         }

@@ -31,12 +31,12 @@ namespace ObvaDex
         {
             int compID;
             Result res;
-            ObjRef selObj_1;
+            ObjRef selObj;
 
-            res = Rhino.Input.RhinoGet.GetOneObject("Select object", false, ObjectType.InstanceReference, out selObj_1);
+            res = Rhino.Input.RhinoGet.GetOneObject("Select object", false, ObjectType.InstanceReference, out selObj);
             if (res != Rhino.Commands.Result.Success) return res;
 
-            string compIDStr = selObj_1.Object().Attributes.GetUserString("NPIDComponentID");
+            string compIDStr = selObj.Object().Attributes.GetUserString("NPIDComponentID");
             if (compIDStr == null)
             {
                 csLogger.msgBox("Please select PID component!");
@@ -44,14 +44,13 @@ namespace ObvaDex
             }
             compID = Convert.ToInt32(compIDStr);
 
-            var obj = selObj_1.Object();
-            var curLoc = (obj as InstanceObject).InsertionPoint;
+            var obj = selObj.Object();
             obj.CommitChanges();
 
 
-            using (pnidEntities gDB = new pnidEntities())
+            using (pnidEntities db = new pnidEntities())
             {
-                Component comp = gDB.Component.Where(r => r.ID == compID).FirstOrDefault();
+                Component comp = db.Component.Where(r => r.ID == compID).FirstOrDefault();
 
                 // A component no longer in the library is not this company's to update.
                 if (comp?.showTo != csAppConfig.CompanyID)
@@ -61,7 +60,7 @@ namespace ObvaDex
                 }
 
                 comp.Data = csMethods.Serialize(obj);
-                gDB.SaveChanges();
+                db.SaveChanges();
                 csLogger.msgBox("Component geometry updated!");
             }
             doc.Views.Redraw();

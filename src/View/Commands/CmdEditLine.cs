@@ -41,7 +41,7 @@ namespace ObvaDex.View.Commands
 
             // ShowDialog blocks until the form closes; the results are then read from
             // FormSelSystem's static fields.
-            var frmLineSetings = new FormSelSystem(); frmLineSetings.BringToFront(); frmLineSetings.ShowDialog(); frmLineSetings.Dispose();
+            var frmLineSettings = new FormSelSystem(); frmLineSettings.BringToFront(); frmLineSettings.ShowDialog(); frmLineSettings.Dispose();
 
             // Only a dialog closed with Add applies changes; any other close leaves the curves
             // untouched.
