@@ -362,13 +362,13 @@ namespace ObvaDex
                 // Dimensions must reduce to an integer after splitting at "-" and removing "DN",
                 // spaces, "/", quotes, "Ø" and "x". For example, "DN 50-2" becomes 50. Values that
                 // fail this are collected so that they can be shown to the user.
-                var aux1 = doc.Objects.FindByUserString("isNPIDBlock", "true", true).OrderBy(r => (r as Rhino.DocObjects.InstanceObject).InstanceDefinition.Name).Where(r => r.Attributes.GetUserString("NPIDDimension") != "-").ToList();
+                var pidBlocks = doc.Objects.FindByUserString("isNPIDBlock", "true", true).OrderBy(r => (r as Rhino.DocObjects.InstanceObject).InstanceDefinition.Name).Where(r => r.Attributes.GetUserString("NPIDDimension") != "-").ToList();
 
-                foreach (var e in aux1)
+                foreach (var e in pidBlocks)
                 {
                     try
                     {
-                        var aux2 = Convert.ToInt32(e.Attributes.GetUserString("NPIDDimension").Split("-".ToArray())[0].Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""));
+                        Convert.ToInt32(e.Attributes.GetUserString("NPIDDimension").Split("-".ToArray())[0].Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""));
                     }
                     catch (Exception)
                     {
@@ -511,7 +511,7 @@ namespace ObvaDex
                 Rhino.Geometry.Vector3d.XAxis, Rhino.Geometry.Vector3d.YAxis);                      
             
             // The label colour comes from the layer "NPID::<system>".
-            var acadColor = doc.Layers[doc.Layers.FindByFullPath("NPID::" + pidObj.Attributes.GetUserString("NPIDSystem"), -2)].Color;
+            var labelColor = doc.Layers[doc.Layers.FindByFullPath("NPID::" + pidObj.Attributes.GetUserString("NPIDSystem"), -2)].Color;
             var textDim = doc.Objects.FindByUserString("NPIDLabelFor", pidObj.Id.ToString(), true);
             
             // If a text is already linked to this component through NPIDLabelFor, only its content
@@ -526,7 +526,7 @@ namespace ObvaDex
             {
                 var textDimID = doc.Objects.AddText(label, plane, textSize, "Arial",
                         false, false, Rhino.Geometry.TextJustification.Center | Rhino.Geometry.TextJustification.Middle
-                        , new Rhino.DocObjects.ObjectAttributes() { ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject, ObjectColor = acadColor });
+                        , new Rhino.DocObjects.ObjectAttributes() { ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject, ObjectColor = labelColor });
 
                 var labelObj = new Rhino.DocObjects.ObjRef(textDimID).Object();
 
