@@ -114,8 +114,7 @@ namespace ObvaDex
             // The first instance seen for a tableId sets every descriptive field; later instances
             // with the same id only raise count, e.g. three instances with one id give count = 3
             // and the first one's dimension and notes.
-            Dictionary<string, componentInfo> BOMPartsReal = BOMParts;
-            return BOMPartsReal;
+            return BOMParts;
         }
 
         /// <summary>
@@ -143,7 +142,7 @@ namespace ObvaDex
             FormCreateBOM.headerDIMENSIONScale = 0.0;
             FormCreateBOM.headerCONNECTIONScale = 0.0;
             FormCreateBOM.headerMATERIALScale = 0.0;
-            FormCreateBOM.headerBRANDcale = 0.0;
+            FormCreateBOM.headerBRANDScale = 0.0;
             FormCreateBOM.headerMODELScale = 0.0;
             FormCreateBOM.headerNOTESScale = 0.0;
 
@@ -187,7 +186,7 @@ namespace ObvaDex
                     FormCreateBOM.headerDIMENSIONScale = (rActiveDoc.Objects.FindByUserString("NPIDTableDIMENSIONHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
                     FormCreateBOM.headerCONNECTIONScale = (rActiveDoc.Objects.FindByUserString("NPIDTableCONNECTIONHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
                     FormCreateBOM.headerMATERIALScale = (rActiveDoc.Objects.FindByUserString("NPIDTableMATERIALHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
-                    FormCreateBOM.headerBRANDcale = (rActiveDoc.Objects.FindByUserString("NPIDTableBRANDHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
+                    FormCreateBOM.headerBRANDScale = (rActiveDoc.Objects.FindByUserString("NPIDTableBRANDHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
                     FormCreateBOM.headerMODELScale = (rActiveDoc.Objects.FindByUserString("NPIDTableMODELHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
                     FormCreateBOM.headerNOTESScale = (rActiveDoc.Objects.FindByUserString("NPIDTableNOTESHeader", "true", true)[0] as TextObject).TextGeometry.DimensionScale;
 

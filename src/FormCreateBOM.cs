@@ -55,7 +55,7 @@ namespace ObvaDex
         internal static double headerDIMENSIONScale = 0;
         internal static double headerCONNECTIONScale = 0;
         internal static double headerMATERIALScale = 0;
-        internal static double headerBRANDcale = 0;
+        internal static double headerBRANDScale = 0;
         internal static double headerMODELScale = 0;
         internal static double headerNOTESScale = 0;
         #endregion
@@ -381,11 +381,9 @@ namespace ObvaDex
         /// is true, each text also gets an NPIDTable...Header user string.
         /// </summary>
         internal static (int, List<Guid>) AddTableRow(string s1, string s2, string s3, string s4, string s5, string s6, string s7, string s8,
-            string s9, int yOffset, List<Guid> tableGuids, int _xOffset, double _textHeight, double _textScale, int verU, int horU, bool defineHeaders = false)
+            string s9, int yOffset, List<Guid> tableGuids, int _xOffset, double textHeight, double textScale, int verU, int horU, bool defineHeaders = false)
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
-            double textHeight = _textHeight;
-            double textScale = _textScale;
 
 
             int padding = 10;
@@ -612,8 +610,8 @@ namespace ObvaDex
                         txtScale = headerMATERIALScale;
                     break;
                 case "BRAND":
-                    if (headerBRANDcale != 0)
-                        txtScale = headerBRANDcale;
+                    if (headerBRANDScale != 0)
+                        txtScale = headerBRANDScale;
                     break;
                 case "MODEL":
                     if (headerMODELScale != 0)
