@@ -63,8 +63,6 @@ namespace ObvaDex
 
             // Loop to add points
             Point3d lastPoint = Point3d.Unset;
-            // addFirstPoint is not read.
-            bool addFirstPoint = false;
             string dim = "";
             while (true)
             {
@@ -154,7 +152,7 @@ namespace ObvaDex
         //=========================================================================================
         private void labelPipe(string dim, RhinoObject pipeObj)
         {
-            using (pnidEntities entity = new pnidEntities())
+            using (pnidEntities db = new pnidEntities())
             {
                 // Get current project id
                 int projId = Properties.Settings.Default.projectId;
@@ -167,7 +165,7 @@ namespace ObvaDex
                 }
 
                 // Get the largest index 
-                pipeLine maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
+                pipeLine maxPipe = db.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
                 int maxIndex = 0;
                 // Labels must begin with an integer before "-"; anything else makes Convert throw.
                 if (maxPipe != null) maxIndex = Convert.ToInt32(maxPipe.Label.Split("-".ToArray())[0]);
@@ -177,8 +175,8 @@ namespace ObvaDex
 
                 // Insert label to database; the pipe carries its label and row ID, so
                 // npidLabelPipes does not label it again.
-                var newPipe = entity.pipeLine.Add(new pipeLine { Label = label, SystemID = FormSelSystem.selSysID, ProjectID = projId, DimensionID = FormSelSystem.selDimID, MaterialID = FormSelSystem.selMaterialID });
-                entity.SaveChanges();
+                var newPipe = db.pipeLine.Add(new pipeLine { Label = label, SystemID = FormSelSystem.selSysID, ProjectID = projId, DimensionID = FormSelSystem.selDimID, MaterialID = FormSelSystem.selMaterialID });
+                db.SaveChanges();
                 pipeObj.Attributes.SetUserString("NPIDLabel", label);
                 pipeObj.Attributes.SetUserString("NPIDPipeID", newPipe.ID.ToString());
                 pipeObj.CommitChanges();

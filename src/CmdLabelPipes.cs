@@ -76,12 +76,12 @@ namespace ObvaDex
             // labelling at once can produce the same numbers.
             pipeLine maxPipe;
             int maxIndex;
-            using (pnidEntities entity = new pnidEntities())
+            using (pnidEntities db = new pnidEntities())
             {
                 projId = Properties.Settings.Default.projectId;
 
                 // Get the largest pipe label index 
-                maxPipe = entity.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
+                maxPipe = db.pipeLine.Where(r => r.ProjectID == projId).AsEnumerable().OrderByDescending(r => Convert.ToInt32(r.Label.Split("-".ToArray())[0])).FirstOrDefault();
                 maxIndex = 0;
                 if (maxPipe != null) maxIndex = Convert.ToInt32(maxPipe.Label.Split("-".ToArray())[0]);
             }
@@ -109,12 +109,12 @@ namespace ObvaDex
                 int pathCount = dimPathArr.Count();
                 string dimStr = dimPathArr[pathCount - 1];
                 pidDimension firstDim;
-                using (pnidEntities entity = new pnidEntities())
+                using (pnidEntities db = new pnidEntities())
                 {
                     // The dimension is the layer name's part before "-", as the pipe commands
                     // name it, so "DN15" is not taken for "DN150-SS".
                     string dimName = csMethods.getDimensionFromLayer(dimStr);
-                    firstDim = entity.pidDimension.FirstOrDefault(r => r.Name == dimName);
+                    firstDim = db.pidDimension.FirstOrDefault(r => r.Name == dimName);
                 }
 
                 if (firstDim == null)
@@ -130,9 +130,9 @@ namespace ObvaDex
                 // skips the pipe as a dimension not found does.
                 string sysStr = pathCount > 2 ? dimPathArr[2] : "";
                 pidSystem firstSys;
-                using (pnidEntities entity = new pnidEntities())
+                using (pnidEntities db = new pnidEntities())
                 {
-                    firstSys = (from r in entity.pidSystem where r.Name == sysStr select r).FirstOrDefault();
+                    firstSys = (from r in db.pidSystem where r.Name == sysStr select r).FirstOrDefault();
                 }
                 if (firstSys == null)
                 {
@@ -149,11 +149,11 @@ namespace ObvaDex
                 // Insert label to database
                 pipeLine newPipe;
                 int newPipeID;
-                using (pnidEntities entity = new pnidEntities())
+                using (pnidEntities db = new pnidEntities())
                 {
                     // Unlike CmdDrawPipe, no MaterialID is written.
-                    newPipe = entity.pipeLine.Add(new pipeLine { Label = label, SystemID = defaultSysID, ProjectID = projId, DimensionID = defaultDimID });
-                    entity.SaveChanges();
+                    newPipe = db.pipeLine.Add(new pipeLine { Label = label, SystemID = defaultSysID, ProjectID = projId, DimensionID = defaultDimID });
+                    db.SaveChanges();
                 }
 
                 // ID is read after SaveChanges, when the database has assigned it.
@@ -222,8 +222,8 @@ namespace ObvaDex
                 // Floor of half the count picks the middle segment: with 4 segments, index 2 (the
                 // third).
                 int midIndex = Convert.ToInt32(Math.Floor((double)curves.Count() / 2));
-                Curve firstSeg = curves[midIndex];
-                Point3d centerPt = firstSeg.PointAtNormalizedLength(0.5);
+                Curve midSeg = curves[midIndex];
+                Point3d centerPt = midSeg.PointAtNormalizedLength(0.5);
 
                 // Create and tranform flow instance
                 Rhino.DocObjects.InstanceDefinition instDef = doc.InstanceDefinitions.Find("FLOW");
@@ -233,11 +233,11 @@ namespace ObvaDex
                 {
                     // Add new definition
                     Component comp;
-                    using (pnidEntities entity = new pnidEntities())
+                    using (pnidEntities db = new pnidEntities())
                     {
                         // The arrow block is built from stored component 524 only when the
                         // document has no "FLOW" definition yet.
-                        comp = entity.Component.Where(r => r.ID == 524).FirstOrDefault();
+                        comp = db.Component.Where(r => r.ID == 524).FirstOrDefault();
                     }
 
                     (GeometryBase[], ObjectAttributes[], Rhino.Geometry.Point3d)? value = csMethods.DeserializeFromBytes(comp.Data) as (GeometryBase[], ObjectAttributes[], Rhino.Geometry.Point3d)?;
@@ -245,16 +245,16 @@ namespace ObvaDex
                     foreach (GeometryBase g in value.Value.Item1)
                         objBb.Union(g.GetBoundingBox(true));
                     Point3d bbCtr = objBb.Center;
-                    defIndex = doc.InstanceDefinitions.Add(comp.Name, "", Point3d.Origin, (System.Collections.Generic.IEnumerable<GeometryBase>)value.Value.Item1, (System.Collections.Generic.IEnumerable<ObjectAttributes>)value.Value.Item2);
+                    defIndex = doc.InstanceDefinitions.Add(comp.Name, "", Point3d.Origin, value.Value.Item1, value.Value.Item2);
                 }
 
                 // Orient the arrow along line
-                Vector3d dir = firstSeg.PointAtEnd - firstSeg.PointAtStart;
-                Vector3d xDir = new Vector3d(dir);
+                Vector3d dir = midSeg.PointAtEnd - midSeg.PointAtStart;
+                Vector3d yDir = new Vector3d(dir);
                 // The second plane axis is the direction rotated 90 degrees about world Z, so the
                 // arrow lies flat in XY along the segment.
-                xDir.Rotate(RhinoMath.ToRadians(90), Vector3d.ZAxis);
-                Plane targetPlane = new Plane(centerPt, dir, xDir);
+                yDir.Rotate(RhinoMath.ToRadians(90), Vector3d.ZAxis);
+                Plane targetPlane = new Plane(centerPt, dir, yDir);
                 var objectGuid = doc.Objects.AddInstanceObject(defIndex, Transform.PlaneToPlane(Plane.WorldXY, targetPlane));
 
                 Point3d objCenter = new ObjRef(objectGuid).Object().Geometry.GetBoundingBox(true).Center;
@@ -269,7 +269,7 @@ namespace ObvaDex
                 // Text sits 30 units to one side of the pipe with height 10; neither follows the
                 // arrow scale.
                 pipeLabelPlane.Translate(targetPlane.YAxis * 30);
-                var textObjGuid = doc.Objects.AddText(label, pipeLabelPlane, 10, "Arial", false, false, Rhino.Geometry.TextJustification.MiddleCenter, new Rhino.DocObjects.ObjectAttributes());
+                doc.Objects.AddText(label, pipeLabelPlane, 10, "Arial", false, false, Rhino.Geometry.TextJustification.MiddleCenter, new Rhino.DocObjects.ObjectAttributes());
             }
 
             doc.Views.Redraw();
