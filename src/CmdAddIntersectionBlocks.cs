@@ -33,7 +33,7 @@ namespace ObvaDex
         protected override Result RunCommand(RhinoDoc doc, RunMode mode)
         {
             // Scale names are parsed by stripping "x", so every entry must be "x" plus a number.
-            var txtArrowScaleBlockList = new List<string> { "x1", "x5", "x10", "x25", "x50", "x75" };
+            var txtScaleBlockList = new List<string> { "x1", "x5", "x10", "x25", "x50", "x75" };
             int txtScaleIndex = 0;
 
             while (true)
@@ -45,7 +45,7 @@ namespace ObvaDex
                 // Accepting nothing (Enter) ends the loop and keeps the last saved scale; Esc
                 // cancels the command.
                 get.AcceptNothing(true);
-                get.AddOptionList("Scale", txtArrowScaleBlockList, txtScaleIndex);
+                get.AddOptionList("Scale", txtScaleBlockList, txtScaleIndex);
 
                 var res = get.Get();
                 if (res == GetResult.Option)
@@ -140,31 +140,31 @@ namespace ObvaDex
                             comp = Db.Component.Where(r => r.ID == 518).FirstOrDefault();
                         var outDef = csMethods.DeserializeFromBytes(comp.Data) as ValueTuple<GeometryBase[], ObjectAttributes[], Point3d>?;
 
-                        var idxDefJump = doc.InstanceDefinitions.Add(comp.Name, "", outDef.Value.Item3, outDef.Value.Item1, outDef.Value.Item2);
-                        if (idxDefJump == -1) idxDefJump = doc.InstanceDefinitions.Find(comp.Name).Index;
+                        var idxDef = doc.InstanceDefinitions.Add(comp.Name, "", outDef.Value.Item3, outDef.Value.Item1, outDef.Value.Item2);
+                        if (idxDef == -1) idxDef = doc.InstanceDefinitions.Find(comp.Name).Index;
 
-                        Guid guidInstanceJump;
+                        Guid guidInstance;
 
                         // The definition is made around the stored base point, so a new or a reused
                         // definition's instance has its insertion point at the origin; it is
                         // scaled there and then moved to the crossing.
-                        guidInstanceJump = doc.Objects.AddInstanceObject(idxDefJump, Transform.PlaneToPlane(Plane.WorldXY, pln));
-                        instancePt = (new ObjRef(guidInstanceJump).Object() as InstanceObject).InsertionPoint;
+                        guidInstance = doc.Objects.AddInstanceObject(idxDef, Transform.PlaneToPlane(Plane.WorldXY, pln));
+                        instancePt = (new ObjRef(guidInstance).Object() as InstanceObject).InsertionPoint;
 
-                        doc.Objects.Transform(guidInstanceJump, Transform.Translation(Point3d.Origin - instancePt), true);
-                        doc.Objects.Transform(guidInstanceJump, Transform.Scale(Point3d.Origin, Convert.ToDouble(txtArrowScaleBlockList[txtScaleIndex].Replace("x", ""))), true);
-                        doc.Objects.Transform(guidInstanceJump, Transform.Translation(pt - Point3d.Origin), true);
+                        doc.Objects.Transform(guidInstance, Transform.Translation(Point3d.Origin - instancePt), true);
+                        doc.Objects.Transform(guidInstance, Transform.Scale(Point3d.Origin, Convert.ToDouble(txtScaleBlockList[txtScaleIndex].Replace("x", ""))), true);
+                        doc.Objects.Transform(guidInstance, Transform.Translation(pt - Point3d.Origin), true);
 
                     }
                     else
                     {
-                        var idxDefJoin = doc.InstanceDefinitions.Find(txt).Index;
-                        var guidInstanceJoin = doc.Objects.AddInstanceObject(idxDefJoin, Transform.PlaneToPlane(Plane.WorldXY, pln));
-                        instancePt = (new ObjRef(guidInstanceJoin).Object() as InstanceObject).InsertionPoint;
+                        var idxDef = doc.InstanceDefinitions.Find(txt).Index;
+                        var guidInstance = doc.Objects.AddInstanceObject(idxDef, Transform.PlaneToPlane(Plane.WorldXY, pln));
+                        instancePt = (new ObjRef(guidInstance).Object() as InstanceObject).InsertionPoint;
 
-                        doc.Objects.Transform(guidInstanceJoin, Transform.Translation(Point3d.Origin - instancePt), true);
-                        doc.Objects.Transform(guidInstanceJoin, Transform.Scale(Point3d.Origin, Convert.ToDouble(txtArrowScaleBlockList[txtScaleIndex].Replace("x", ""))), true);
-                        doc.Objects.Transform(guidInstanceJoin, Transform.Translation(pt - Point3d.Origin), true);
+                        doc.Objects.Transform(guidInstance, Transform.Translation(Point3d.Origin - instancePt), true);
+                        doc.Objects.Transform(guidInstance, Transform.Scale(Point3d.Origin, Convert.ToDouble(txtScaleBlockList[txtScaleIndex].Replace("x", ""))), true);
+                        doc.Objects.Transform(guidInstance, Transform.Translation(pt - Point3d.Origin), true);
                     }
                 }
             }

@@ -166,25 +166,25 @@ namespace ObvaDex
             int nameUL = 11;
             int lineLen = symbolUL + nameUL;
 
-            var v1 = new Line(new Point3d(_xOffset, yOffset, 0), new Point3d(_xOffset + lineLen * horU, yOffset, 0));
-            tableGuids.Add(doc.Objects.AddLine(v1));
-            var v2 = new Line(new Point3d(_xOffset, yOffset - verU, 0), new Point3d(_xOffset + lineLen * horU, yOffset - verU, 0));
-            tableGuids.Add(doc.Objects.AddLine(v2));
-            var h1 = new Line(new Point3d(_xOffset, yOffset, 0), new Point3d(_xOffset, yOffset - verU, 0));
+            var h1 = new Line(new Point3d(_xOffset, yOffset, 0), new Point3d(_xOffset + lineLen * horU, yOffset, 0));
             tableGuids.Add(doc.Objects.AddLine(h1));
-            var h2 = new Line(new Point3d(_xOffset + horU * symbolUL, yOffset, 0), new Point3d(_xOffset + horU * symbolUL, yOffset - verU, 0));
+            var h2 = new Line(new Point3d(_xOffset, yOffset - verU, 0), new Point3d(_xOffset + lineLen * horU, yOffset - verU, 0));
             tableGuids.Add(doc.Objects.AddLine(h2));
-            var h3 = new Line(new Point3d(_xOffset + horU * (symbolUL + nameUL), yOffset, 0), new Point3d(_xOffset + horU * (symbolUL + nameUL), yOffset - verU, 0));
-            tableGuids.Add(doc.Objects.AddLine(h3));
+            var v1 = new Line(new Point3d(_xOffset, yOffset, 0), new Point3d(_xOffset, yOffset - verU, 0));
+            tableGuids.Add(doc.Objects.AddLine(v1));
+            var v2 = new Line(new Point3d(_xOffset + horU * symbolUL, yOffset, 0), new Point3d(_xOffset + horU * symbolUL, yOffset - verU, 0));
+            tableGuids.Add(doc.Objects.AddLine(v2));
+            var v3 = new Line(new Point3d(_xOffset + horU * (symbolUL + nameUL), yOffset, 0), new Point3d(_xOffset + horU * (symbolUL + nameUL), yOffset - verU, 0));
+            tableGuids.Add(doc.Objects.AddLine(v3));
 
             // The horizontal and vertical lines are passed in the order addText expects, bottom
             // edge first. Their intersection is the cell's lower-left corner, which anchors the
             // text.
-            addText(s1, v2, h1, textHeight, textScale, textPadding, addIcon, iconScale);
+            addText(s1, h2, v1, textHeight, textScale, textPadding, addIcon, iconScale);
             // addText reports the created object only through the static globalTextGuid. It must
             // therefore be read right after each call, before the next call overwrites it.
             tableGuids.Add(globalTextGuid);
-            addText(s2, v2, h2, textHeight, textScale, textPadding, false, iconScale);
+            addText(s2, h2, v2, textHeight, textScale, textPadding, false, iconScale);
             tableGuids.Add(globalTextGuid);
 
             return (yOffset - verU, tableGuids);
