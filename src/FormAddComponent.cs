@@ -206,7 +206,6 @@ namespace ObvaDex
 					// a point, for example when the user cancels.
 					while (true)
 					{
-						var db = ctx;
 						GetPoint gp = new GetPoint();
 						gp.SetCommandPrompt("Insert Point");
 						gp.AcceptNothing(false);
@@ -216,7 +215,7 @@ namespace ObvaDex
 							Point3d pt = gp.Point();
 
 							var ID = Convert.ToInt32(lvComponent.SelectedItems[0].SubItems[1].Text);
-							var comp = db.Component.Where(r => r.ID == ID).FirstOrDefault();
+							var comp = ctx.Component.Where(r => r.ID == ID).FirstOrDefault();
 							// The stored data is expected to hold geometry, matching attributes by
 							// index, and a base point.
 							var geoAttrs = csMethods.DeserializeFromBytes(comp.Data) as (GeometryBase[], ObjectAttributes[], Point3d)?;
@@ -231,34 +230,34 @@ namespace ObvaDex
 									geoAttrs.Value.Item2[i].DisplayOrder = 3;
 							}
 
-                            var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
+                            var blockIndex = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
                             // Add returns -1 when a block of that name already exists. The
                             // existing definition is then reused, so a changed database symbol
                             // does not replace the one in the document.
-                            if (blockIndex2 == -1)
-                                blockIndex2 = doc.InstanceDefinitions.Find(comp.Name).Index;
+                            if (blockIndex == -1)
+                                blockIndex = doc.InstanceDefinitions.Find(comp.Name).Index;
 
 							// The definition is made around the stored base point, so the instance
 							// starts at the origin, is scaled and rotated about it, and its
 							// insertion point is the picked point.
-							var id2 = doc.Objects.AddInstanceObject(blockIndex2, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
-							var obj2 = new ObjRef(id2).Object();
+							var instanceId = doc.Objects.AddInstanceObject(blockIndex, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
+							var instanceObj = new ObjRef(instanceId).Object();
 
 							// This branch cannot be reached, because an empty scale already
 							// returned earlier.
 							if (cbScale.Text == "")
-								doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(Properties.Settings.Default.addCompFormScale)), true);
+								doc.Objects.Transform(instanceId, Transform.Scale(Point3d.Origin, Convert.ToDouble(Properties.Settings.Default.addCompFormScale)), true);
 							else
-								doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(cbScale.Text)), true);
+								doc.Objects.Transform(instanceId, Transform.Scale(Point3d.Origin, Convert.ToDouble(cbScale.Text)), true);
 
 
-							doc.Objects.Transform(id2, Transform.Translation(pt - Point3d.Origin), true);
-							obj2 = new ObjRef(id2).Object();
+							doc.Objects.Transform(instanceId, Transform.Translation(pt - Point3d.Origin), true);
+							instanceObj = new ObjRef(instanceId).Object();
 							// The "-" placeholders stay only when the point is not on a curve,
 							// or when the picked curve carries no dimension.
-							obj2.Attributes.SetUserString("NPIDDimension", "-");
-							obj2.Attributes.SetUserString("NPIDSystem", "-");
-							obj2.CommitChanges();
+							instanceObj.Attributes.SetUserString("NPIDDimension", "-");
+							instanceObj.Attributes.SetUserString("NPIDSystem", "-");
+							instanceObj.CommitChanges();
 							// Only a point on a curve takes a pipe; on other objects it is placed as off a pipe.
 							if (gp.PointOnObject()?.Curve() != null)
 							{
@@ -267,9 +266,9 @@ namespace ObvaDex
 								var tan = crv.TangentAt(outParam);
 								// The signed angle of the tangent in the XY plane, from -pi to pi.
 								var angle = Math.Atan2(tan.Y, tan.X);
-								doc.Objects.Transform(id2, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
+								doc.Objects.Transform(instanceId, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
 
-								obj2 = new ObjRef(id2).Object();
+								instanceObj = new ObjRef(instanceId).Object();
 
 								// The pipe data is taken from the picked curve; one without a
 								// dimension is no pipe.
@@ -280,31 +279,31 @@ namespace ObvaDex
 								}
 								else
 								{
-									obj2.Attributes.SetUserString("NPIDOnPipe", pipe.Attributes.GetUserString("NPIDPipeID"));
-									obj2.Attributes.SetUserString("NPIDDimension", csMethods.getDimensionFromLayer(doc.Layers[gp.PointOnObject().Object().Attributes.LayerIndex].Name));
-									obj2.Attributes.SetUserString("NPIDDimensionID", pipe.Attributes.GetUserString("NPIDDimID"));
-									obj2.Attributes.SetUserString("NPIDSysCode", pipe.Attributes.GetUserString("NPIDSysCode"));
-									obj2.Attributes.SetUserString("NPIDSystem", pipe.Attributes.GetUserString("NPIDSystem"));
-									obj2.Attributes.SetUserString("NPIDSysID", pipe.Attributes.GetUserString("NPIDSystemID"));
-									obj2.Attributes.SetUserString("NPIDOnPipeGuid", gp.PointOnObject().Object().Id.ToString());
-									obj2.Attributes.LayerIndex = Logic.Handlers.csLayerHandler.getComponentLayerIndex(pipe.Attributes.GetUserString("NPIDSystem"), comp.Type, comp.Name);
-									obj2.CommitChanges();
+									instanceObj.Attributes.SetUserString("NPIDOnPipe", pipe.Attributes.GetUserString("NPIDPipeID"));
+									instanceObj.Attributes.SetUserString("NPIDDimension", csMethods.getDimensionFromLayer(doc.Layers[gp.PointOnObject().Object().Attributes.LayerIndex].Name));
+									instanceObj.Attributes.SetUserString("NPIDDimensionID", pipe.Attributes.GetUserString("NPIDDimID"));
+									instanceObj.Attributes.SetUserString("NPIDSysCode", pipe.Attributes.GetUserString("NPIDSysCode"));
+									instanceObj.Attributes.SetUserString("NPIDSystem", pipe.Attributes.GetUserString("NPIDSystem"));
+									instanceObj.Attributes.SetUserString("NPIDSysID", pipe.Attributes.GetUserString("NPIDSystemID"));
+									instanceObj.Attributes.SetUserString("NPIDOnPipeGuid", gp.PointOnObject().Object().Id.ToString());
+									instanceObj.Attributes.LayerIndex = Logic.Handlers.csLayerHandler.getComponentLayerIndex(pipe.Attributes.GetUserString("NPIDSystem"), comp.Type, comp.Name);
+									instanceObj.CommitChanges();
 								}
 							}
 
-							obj2 = new ObjRef(id2).Object();
-							obj2.Attributes.SetUserString("NPIDType", comp.Type);
-							obj2.Attributes.SetUserString("NPIDScale", Convert.ToDouble(cbScale.Text).ToString(System.Globalization.CultureInfo.InvariantCulture));
-							obj2.Attributes.SetUserString("NPIDCertified", "Not Certified");
-							obj2.CommitChanges();
+							instanceObj = new ObjRef(instanceId).Object();
+							instanceObj.Attributes.SetUserString("NPIDType", comp.Type);
+							instanceObj.Attributes.SetUserString("NPIDScale", Convert.ToDouble(cbScale.Text).ToString(System.Globalization.CultureInfo.InvariantCulture));
+							instanceObj.Attributes.SetUserString("NPIDCertified", "Not Certified");
+							instanceObj.CommitChanges();
 							// Objects of type SYMBOLS are never marked as blocks and get no
 							// component ID.
 							if (comp.Type != "SYMBOLS")
 							{
-								obj2 = new ObjRef(id2).Object();
-								obj2.Attributes.SetUserString("isNPIDBlock", "true");
-								obj2.Attributes.SetUserString("NPIDComponentID", comp.ID + "");
-								obj2.CommitChanges();
+								instanceObj = new ObjRef(instanceId).Object();
+								instanceObj.Attributes.SetUserString("isNPIDBlock", "true");
+								instanceObj.Attributes.SetUserString("NPIDComponentID", comp.ID + "");
+								instanceObj.CommitChanges();
 							}
 						}
 						else
@@ -373,14 +372,14 @@ namespace ObvaDex
 					// A GUID that no longer resolves is looked up again by the closest pipe. An
 					// object placed off a pipe (no GUID), or with no curve left to take, is
 					// replaced where it stands, unturned.
-					var pipeGuid = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
-					if (pipeGuid == null && pipeGuidStr != null)
+					var pipeObj = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
+					if (pipeObj == null && pipeGuidStr != null)
 					{
 						pipeGuidStr = csMethods.UpdatePipeGuidWithClosest(obj, doc);
-						pipeGuid = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
+						pipeObj = pipeGuidStr == null ? null : new ObjRef(new Guid(pipeGuidStr)).Object();
 					}
 
-					var crv = pipeGuid?.Geometry as Curve;
+					var crv = pipeObj?.Geometry as Curve;
 					double outParam = 0;
 					crv?.ClosestPoint(objCenterPt, out outParam);
 					var pt = crv?.PointAt(outParam) ?? (obj as InstanceObject).InsertionPoint;
@@ -398,34 +397,34 @@ namespace ObvaDex
 					for (var i = 0; i < geoAttrs.Value.Item1.Count(); i++)
 						if (geoAttrs.Value.Item1[i] is Curve)
 							geoAttrs.Value.Item2[i].DisplayOrder = 3;
-					var blockIndex2 = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
-					if (blockIndex2 == -1)
-						blockIndex2 = doc.InstanceDefinitions.Find(comp.Name).Index;
+					var blockIndex = doc.InstanceDefinitions.Add(comp.Name, "", geoAttrs.Value.Item3, geoAttrs.Value.Item1, geoAttrs.Value.Item2);
+					if (blockIndex == -1)
+						blockIndex = doc.InstanceDefinitions.Find(comp.Name).Index;
 
-					var id2 = doc.Objects.AddInstanceObject(blockIndex2, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
-					var obj2 = new ObjRef(id2).Object();
+					var instanceId = doc.Objects.AddInstanceObject(blockIndex, Transform.PlaneToPlane(Plane.WorldXY, Plane.WorldXY));
+					var instanceObj = new ObjRef(instanceId).Object();
 					// Reuses the scale stored on the old object, not the value in the dialog.
-					doc.Objects.Transform(id2, Transform.Scale(Point3d.Origin, Convert.ToDouble(scale, System.Globalization.CultureInfo.InvariantCulture)), true);
-					doc.Objects.Transform(id2, Transform.Translation(pt - Point3d.Origin), true);
+					doc.Objects.Transform(instanceId, Transform.Scale(Point3d.Origin, Convert.ToDouble(scale, System.Globalization.CultureInfo.InvariantCulture)), true);
+					doc.Objects.Transform(instanceId, Transform.Translation(pt - Point3d.Origin), true);
 					var tan = crv?.TangentAt(outParam) ?? Vector3d.XAxis;
 					var angle = Math.Atan2(tan.Y, tan.X);
-					doc.Objects.Transform(id2, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
+					doc.Objects.Transform(instanceId, Transform.Rotation(angle, Vector3d.ZAxis, pt), true);
 
-					obj2 = new ObjRef(id2).Object();
-					obj2.Attributes.SetUserString("NPIDDimension", dim);
-					obj2.Attributes.SetUserString("NPIDScale", scale);
-					obj2.Attributes.SetUserString("NPIDSystem", system);
-					obj2.Attributes.SetUserString("NPIDOnPipe", pipeId);
-					obj2.Attributes.SetUserString("NPIDSysCode", sysCD);
-					obj2.Attributes.SetUserString("NPIDDimensionID", dimId);
-					obj2.Attributes.SetUserString("NPIDSysID", sysId);
-					obj2.Attributes.SetUserString("NPIDOnPipeGuid", pipeGuidStr);
-					obj2.Attributes.SetUserString("NPIDType", comp.Type);
-					obj2.Attributes.SetUserString("isNPIDBlock", "true");
-					obj2.Attributes.SetUserString("NPIDComponentID", comp.ID + "");
-					obj2.Attributes.LayerIndex = Logic.Handlers.csLayerHandler.getComponentLayerIndex(system,comp.Type, comp.Name);
-					obj2.CommitChanges();
-					changedObjs.Add(obj2);
+					instanceObj = new ObjRef(instanceId).Object();
+					instanceObj.Attributes.SetUserString("NPIDDimension", dim);
+					instanceObj.Attributes.SetUserString("NPIDScale", scale);
+					instanceObj.Attributes.SetUserString("NPIDSystem", system);
+					instanceObj.Attributes.SetUserString("NPIDOnPipe", pipeId);
+					instanceObj.Attributes.SetUserString("NPIDSysCode", sysCD);
+					instanceObj.Attributes.SetUserString("NPIDDimensionID", dimId);
+					instanceObj.Attributes.SetUserString("NPIDSysID", sysId);
+					instanceObj.Attributes.SetUserString("NPIDOnPipeGuid", pipeGuidStr);
+					instanceObj.Attributes.SetUserString("NPIDType", comp.Type);
+					instanceObj.Attributes.SetUserString("isNPIDBlock", "true");
+					instanceObj.Attributes.SetUserString("NPIDComponentID", comp.ID + "");
+					instanceObj.Attributes.LayerIndex = Logic.Handlers.csLayerHandler.getComponentLayerIndex(system,comp.Type, comp.Name);
+					instanceObj.CommitChanges();
+					changedObjs.Add(instanceObj);
 				}
 			}
 			doc.Views.Redraw();
