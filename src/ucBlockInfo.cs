@@ -436,11 +436,11 @@ namespace ObvaDex
                 {
                     if (compCode != null)
                     {
-                        string compCode2 = compCode.Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries)[0];
-                        int numberOfObjs = filteredObjs.Where(r => r.Attributes.GetUserString(key) != null).Where(r => r.Attributes.GetUserString(key).Contains(compCode2)).Count();
+                        string compCodePrefix = compCode.Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries)[0];
+                        int numberOfObjs = filteredObjs.Where(r => r.Attributes.GetUserString(key) != null).Where(r => r.Attributes.GetUserString(key).Contains(compCodePrefix)).Count();
                         if (numberOfObjs == filteredObjs.Count)
                         {
-                            return compCode2;
+                            return compCodePrefix;
                         }
                     }
 
@@ -755,15 +755,15 @@ namespace ObvaDex
                     if (cbModel.DataSource == null)
                         return;
 
-                    var Items = cbModel.DataSource as List<string>;
+                    var items = cbModel.DataSource as List<string>;
 
-                    Items.AddRange(context.projectComponent
+                    items.AddRange(context.projectComponent
                        .Where(r => r.BrandID == brandId & r.Component.Name == cbCompNames.Text)
                        .Select(r => r.Model)
                        .Distinct()
                        .ToList());
 
-                    cbModel.DataSource = Items.ToList();
+                    cbModel.DataSource = items.ToList();
                 }
                 catch (Exception)
                 {

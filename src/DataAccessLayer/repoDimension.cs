@@ -20,8 +20,8 @@ namespace ObvaDex.DataAccessLayer
 
                 // A name counts as numeric only if it is all digits after the DN, space, slash,
                 // inch mark, Ø and x are removed; "1 1/2\"" becomes "112".
-                var dimList_alphatical = dimList.Where(r => r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", "").Any(c => !Char.IsDigit(c))).OrderBy(r => r.Name).ToList();
-                var dimList_numeric = dimList.Except(dimList_alphatical).ToList();
+                var dimList_alphabetical = dimList.Where(r => r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", "").Any(c => !Char.IsDigit(c))).OrderBy(r => r.Name).ToList();
+                var dimList_numeric = dimList.Except(dimList_alphabetical).ToList();
 
                 var cleanList = new List<pidDimension>();
 
@@ -53,7 +53,7 @@ namespace ObvaDex.DataAccessLayer
                     dimList_numeric.Except(cleanList).OrderBy(r => Double.Parse(r.Name.Replace("DN", "").Replace(" ", "").Replace("/", "").Replace("\"", "").Replace("Ø", "").Replace("x", ""))).ToList()
                 );
 
-                cleanList.AddRange(dimList_alphatical);
+                cleanList.AddRange(dimList_alphabetical);
                 
 
                 return  cleanList;

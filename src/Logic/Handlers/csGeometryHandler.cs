@@ -24,7 +24,7 @@ namespace ObvaDex.Logic.Handlers
             // The scale is read and written in the invariant culture, as getScale reads it back.
             var newScale            = Convert.ToDouble(newScaleText, System.Globalization.CultureInfo.InvariantCulture);
             // This is a relative factor: going from 2 to 3 scales by 1.5.
-            var differanceInScale   = newScale / currentScale;
+            var differenceInScale   = newScale / currentScale;
 
             var objID = obj.Id;
             var pt = new ObjRef(objID).Object().Geometry.GetBoundingBox(true).Center;
@@ -34,7 +34,7 @@ namespace ObvaDex.Logic.Handlers
             // If the pipe object is gone, the component scales about its own bounding-box centre.
             if (pipeCurve != null ) { var pipe = pipeCurve.Geometry as Curve; double t; pipe.ClosestPoint(pt, out t); ptOnPipe = pipe.PointAt(t); } else ptOnPipe = pt;
             var doc = RhinoDoc.ActiveDoc;
-            objID = doc.Objects.Transform(objID, Transform.Scale(ptOnPipe, differanceInScale), true);
+            objID = doc.Objects.Transform(objID, Transform.Scale(ptOnPipe, differenceInScale), true);
 
 
             obj.Attributes.SetUserString("NPIDScale", newScale.ToString(System.Globalization.CultureInfo.InvariantCulture));

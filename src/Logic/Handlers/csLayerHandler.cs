@@ -14,24 +14,24 @@ namespace ObvaDex.Logic.Handlers
         /// </summary>
         internal static int getComponentLayerIndex(string systemName, string type, string name)
         {
-            var rc = RhinoDoc.ActiveDoc;
+            var doc = RhinoDoc.ActiveDoc;
 
             var componentLayerFullPath      = "NPID" + "::" + systemName + "::" + type + "::" + name;
             var typeLayerFullPath           = "NPID" + "::" + systemName + "::" + type;
-            var sytemLayerFullPath          = "NPID" + "::" + systemName;
+            var systemLayerFullPath         = "NPID" + "::" + systemName;
             var npidLayerFullPath           = "NPID";
 
-            var componentLayerIndex         = rc.Layers.FindByFullPath(componentLayerFullPath, -1);
-            var typeLayerIndex              = rc.Layers.FindByFullPath(typeLayerFullPath, -1);
-            var systemLayerIndex            = rc.Layers.FindByFullPath(sytemLayerFullPath, -1);
-            var npidLayerIndex              = rc.Layers.FindByFullPath(npidLayerFullPath, -1);
+            var componentLayerIndex         = doc.Layers.FindByFullPath(componentLayerFullPath, -1);
+            var typeLayerIndex              = doc.Layers.FindByFullPath(typeLayerFullPath, -1);
+            var systemLayerIndex            = doc.Layers.FindByFullPath(systemLayerFullPath, -1);
+            var npidLayerIndex              = doc.Layers.FindByFullPath(npidLayerFullPath, -1);
 
             if (componentLayerIndex > -1) { /*component layer exist*/ return componentLayerIndex; }
 
             if (typeLayerIndex > -1) // add only component layer index bc type layer index not -1
             {
                 createChildLayer(name, typeLayerIndex);
-                componentLayerIndex = rc.Layers.FindByFullPath(componentLayerFullPath, -1);
+                componentLayerIndex = doc.Layers.FindByFullPath(componentLayerFullPath, -1);
                 return componentLayerIndex;
             }
 
@@ -39,7 +39,7 @@ namespace ObvaDex.Logic.Handlers
             {
                 var typeLayerIndexNew = createChildLayer(type, systemLayerIndex);
                 createChildLayer(name, typeLayerIndexNew);
-                componentLayerIndex = rc.Layers.FindByFullPath(componentLayerFullPath, -1);
+                componentLayerIndex = doc.Layers.FindByFullPath(componentLayerFullPath, -1);
                 return componentLayerIndex;
             }
 
@@ -48,18 +48,18 @@ namespace ObvaDex.Logic.Handlers
                 var systemLayerIndexNew = createChildLayer(systemName, npidLayerIndex);
                 var typeLayerIndexNew = createChildLayer(type, systemLayerIndexNew);
                 createChildLayer(name, typeLayerIndexNew);
-                componentLayerIndex = rc.Layers.FindByFullPath(componentLayerFullPath, -1);
+                componentLayerIndex = doc.Layers.FindByFullPath(componentLayerFullPath, -1);
                 return componentLayerIndex;
             }
 
             // Reached only when even the NPID root is absent, so the whole chain is built from the
             // root.
-            var newNPIDLayerIndex = rc.Layers.Add("NPID", System.Drawing.Color.Black);
+            var newNPIDLayerIndex = doc.Layers.Add("NPID", System.Drawing.Color.Black);
 
             var newSystemLayerIndex = createChildLayer(systemName, newNPIDLayerIndex);
             var newTypeLayerIndex = createChildLayer(type, newSystemLayerIndex);
             var newComponentLayerIndex = createChildLayer(name, newTypeLayerIndex);
-            componentLayerIndex = rc.Layers.FindByFullPath(componentLayerFullPath, -1);
+            componentLayerIndex = doc.Layers.FindByFullPath(componentLayerFullPath, -1);
             return componentLayerIndex;
         }
 

@@ -86,9 +86,9 @@ namespace ObvaDex.View.Commands
             }
 
 
-            foreach (var objToBeMatch in objsToMatch)
+            foreach (var objRefToBeMatched in objsToMatch)
             {
-                var objToBeMatched = objToBeMatch.Object();
+                var objToBeMatched = objRefToBeMatched.Object();
 
                 // System, dimension, material, connection type and brand are copied together with
                 // their ID or code keys so that the name and the ID stay consistent on the target.
