@@ -78,9 +78,9 @@ namespace ObvaDex
                             Curve lcurv = lRObj.Geometry as Curve;
                             if (curv != null)
                             {
-                                var tmp = Intersection.CurveCurve(lcurv, curv, tol, tol);
-                                if (tmp == null) continue;
-                                if (tmp.Count == 0) continue;
+                                var crvIntersections = Intersection.CurveCurve(lcurv, curv, tol, tol);
+                                if (crvIntersections == null) continue;
+                                if (crvIntersections.Count == 0) continue;
                                 connectedObj = lRObj;
                                 break;
                             }

@@ -246,10 +246,10 @@ namespace ObvaDex
                 }
             }
 
-            Result res2 = RhinoGet.GetPoint("Select BOM Table Position", true, out position);
+            Result positionRes = RhinoGet.GetPoint("Select BOM Table Position", true, out position);
 
             // If no point is picked, the table is placed at the world origin.
-            if (res2 != Result.Success)
+            if (positionRes != Result.Success)
                 position = Point3d.Origin;
 
             // Coordinates are converted to whole numbers because the table layout works in int
